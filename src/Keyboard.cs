@@ -1,0 +1,4 @@
+public static class Keyboard
+{
+	public static string keyboardString = string.Empty;
+}

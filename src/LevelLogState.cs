@@ -1,0 +1,10 @@
+public enum LevelLogState
+{
+	Start,
+	Fail,
+	Success,
+	RestartOnFail,
+	RestartOnSuccess,
+	Cancel,
+	RestartOnPause
+}
