@@ -56,7 +56,7 @@ public class AdConsentExample : MonoBehaviour
 		);
 		#endregion
 		// if consent dialogs should be shown, do not launch the game.
-		if(info.IsConsentNecessary())
+		if(info.IsConsentNecessary(false))
 		{
 			// The game waits until the player answers the buttons in OnGUI.
 			shouldDisplayConsentScreen = true;

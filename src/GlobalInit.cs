@@ -1566,6 +1566,10 @@ public static class GlobalInit
 	
 	public static void LogLevelStatus(string logStatsUrl, LevelLogState state)
 	{
+		if (string.IsNullOrEmpty(logStatsUrl))
+			return;
+
+		wsBackgroundRequest.Create(logStatsUrl + "?t=l&g=bp3d&l=" + ((int)state).ToString(CultureInfo.InvariantCulture));
 	}
 	
 	/// <summary>

@@ -868,7 +868,7 @@ public class LevelController : MonoBehaviour {
 			case "Elegant": ID = 1; break;
 			case "Mountain": ID = 2; break;
 			case "Country": ID = 3; break;
-			case "Villian": ID = 4; break; 
+			case "Villain": ID = 4; break; 
 		}
 		return ID;
 	}

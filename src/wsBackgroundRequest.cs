@@ -35,6 +35,8 @@ public class wsBackgroundRequest : MonoBehaviour
 
 	public static wsBackgroundRequest Create (string url)
 	{
-        return null;
+		wsBackgroundRequest request = new GameObject ("wsBackgroundRequest").AddComponent<wsBackgroundRequest> ();
+		request.URL = url;
+		return request;
 	}
 }
