@@ -1,0 +1,62 @@
+// Stand-in for the vehicle-physics library: the car controllers; each fixed step they read the input, run the drivetrain and move and turn the car.
+using UnityEngine;
+
+[RequireComponent(typeof(Drivetrain), typeof(Axles))]
+public abstract class CarController : MonoBehaviour
+{
+	const float wheelbase = 2.5f, maxSteerAngle = 35f, gripAccel = 8f;
+
+	public Drivetrain drivetrain;
+	public float throttle, brake, steering;
+	public bool brakeKey, accelKey;
+	Axles axles;
+
+	protected abstract void GetInput(out float throttleInput, out float brakeInput, out float steerInput, out float handbrakeInput, out float clutchInput, out bool startEngineInput, out int targetGear);
+
+	void FixedUpdate()
+	{
+		if (drivetrain == null)
+			drivetrain = GetComponent<Drivetrain>();
+		if (axles == null)
+			axles = GetComponent<Axles>();
+		float handbrake, clutch;
+		bool startEngine;
+		int targetGear;
+		GetInput(out throttle, out brake, out steering, out handbrake, out clutch, out startEngine, out targetGear);
+		throttle = Mathf.Clamp01(throttle);
+		brake = Mathf.Clamp01(brake);
+		steering = Mathf.Clamp(steering, -1f, 1f);
+		accelKey = throttle > 0f;
+		brakeKey = brake > 0f;
+		float stop = Mathf.Max(brake, Mathf.Clamp01(handbrake)), dt = Time.fixedDeltaTime;
+		drivetrain.Step(throttle, stop, targetGear, dt);
+		float velo = drivetrain.velo;
+		// Bicycle model: yaw rate in radians per second from speed and front wheel angle.
+		float yawRate = velo / wheelbase * Mathf.Tan(steering * maxSteerAngle * Mathf.Deg2Rad);
+		transform.Rotate(0f, yawRate * Mathf.Rad2Deg * dt, 0f);
+		transform.position += transform.forward * (velo * dt);
+		foreach (Wheel wheel in axles.allWheels)
+		{
+			wheel.wheelTireVelo = velo;
+			wheel.slipVelo = Mathf.Abs(velo) * stop + Mathf.Max(0f, Mathf.Abs(velo * yawRate) - gripAccel);
+		}
+	}
+}
+
+public class AxisCarController : CarController
+{
+	// Up drives toward the way the gear points and the other way brakes; at a standstill it changes to forward or reverse.
+	protected override void GetInput(out float throttleInput, out float brakeInput, out float steerInput, out float handbrakeInput, out float clutchInput, out bool startEngineInput, out int targetGear)
+	{
+		float pedal = Input.GetAxis("Vertical");
+		float way = drivetrain.gear == 0 ? -pedal : pedal;
+		throttleInput = Mathf.Max(0f, way);
+		brakeInput = Mathf.Max(0f, -way);
+		steerInput = Input.GetAxis("Horizontal");
+		handbrakeInput = clutchInput = 0f;
+		startEngineInput = false;
+		targetGear = drivetrain.gear;
+		if (pedal != 0f && Mathf.Abs(drivetrain.velo) < 0.5f)
+			targetGear = pedal > 0f ? Mathf.Max(targetGear, 2) : 0;
+	}
+}
