@@ -101,10 +101,13 @@ namespace Example
 			if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
 				&& float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
 				return new Vector2(x, Screen.height - y);
-			Rect? rect = ScreenReport.Find(target);
-			if (!rect.HasValue)
+			GUIElement element = ScreenReport.Elements().LastOrDefault(e => e.name == target || e is GUIText t && t.text == target);
+			if (element != null)
+				return element.GetScreenRect().center;
+			GUI.Control control = GUI.LastFrame.LastOrDefault(c => c.Text == target);
+			if (control == null)
 				throw new ArgumentException("nothing on screen is called '" + target + "'");
-			return rect.Value.center;
+			return new Vector2(control.Rect.center.x, Screen.height - control.Rect.center.y);
 		}
 
 		static Touch MakeTouch(Vector2 position, Vector2 delta, TouchPhase phase)

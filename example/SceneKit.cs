@@ -29,7 +29,7 @@ namespace Example
 
 		public static Material Material(string name)
 		{
-			return new Material(Shader.Find("Diffuse")) { name = name };
+			return new Material { name = name };
 		}
 
 		public static GameObject Object(string name, Transform parent = null, Vector3 position = default(Vector3))

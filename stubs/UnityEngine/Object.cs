@@ -66,7 +66,13 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, position, rotation, null); }
 
-		public static Object[] FindObjectsOfType(Type type) { return EngineHost.FindObjects(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			Object[] found = EngineHost.FindObjects(type).ToArray();
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
+		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.FindObjects(typeof(T)).Cast<T>().ToArray(); }
 

@@ -1,0 +1,20 @@
+// The loaders: "loader_aml" (the first scene) and "loader_mm" load the main menu, "loader" the chosen
+// car's world.
+using UnityEngine;
+
+namespace Example
+{
+	public static partial class Scenes
+	{
+		static void Loader(string level, bool levelLoader, bool first)
+		{
+			Object("camera").AddComponent<Camera>().tag = "MainCamera";
+			LoadingController loading = Object("_loader").AddComponent<LoadingController>();
+			loading.LevelToLoad = level;
+			loading.isLevelLoader = levelLoader;
+			loading.applyQualityLevel = true;
+			loading.FontLD = loading.FontMD = loading.FontHD = Font;
+			loading.caption = new LoadingController.Caption { English = "Loading", German = "Lade", French = "Chargement", Russian = "Загрузка" };
+		}
+	}
+}

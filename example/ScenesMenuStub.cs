@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Example
+{
+	public static partial class Scenes
+	{
+		static void MainMenu() { }
+		static void World(string car) { }
+	}
+}

@@ -1,0 +1,14 @@
+// Scenes that are still to be built.
+using UnityEngine;
+
+namespace Example
+{
+	public static partial class Scenes
+	{
+		static void Consent() { }
+		static void Banner() { }
+		static void Interstitial() { }
+		static void Policy() { }
+		static void Logo() { }
+	}
+}

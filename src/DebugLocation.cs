@@ -1,0 +1,1 @@
+public enum DebugLocation { None, SimulateRequiringConsentEeaUser, SimulateNotRequiringConsentNonEeaUser }
