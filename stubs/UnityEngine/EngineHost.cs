@@ -66,6 +66,9 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reload();
 			Resources.Clear();
+			AudioListener.volume = 1f;
+			GUI.BeginFrame();
+			GUI.EndFrame();
 		}
 
 		public static void AddScene(string name, Action build)
