@@ -1,1 +1,0 @@
-public enum DebugLocation { None, SimulateRequiringConsentEeaUser, SimulateNotRequiringConsentNonEeaUser }
