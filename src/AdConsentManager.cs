@@ -44,9 +44,12 @@ public static class AdConsentManager
 {
 	public static void Prepare( string forAdmobPublisherOrAdUnitIds, System.Action<AdConsentInfo> callback, DebugLocation debugLocation )
 	{
+		AdSdk.AdService.RequestConsent( debugLocation == DebugLocation.SimulateRequiringConsentEeaUser, () =>
+			callback( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent, AdProviderInfo.Parse( AdSdk.AdService.Providers ) ) ) );
 	}
 
 	public static void SetNewAdConsent( string forAdmobPublisherOrAdUnitIds, bool userHasAgreedToPersonalizedAds, bool userIsKnownToBeUnderAgeOfConsent )
 	{
+		AdSdk.AdService.SetConsent( userHasAgreedToPersonalizedAds, userIsKnownToBeUnderAgeOfConsent );
 	}
 }

@@ -1,10 +1,13 @@
 public static class AppManager
 {
+	private static bool prepared;
+
 	/// <summary>
 	/// Inits the helper plugin. Must be called before using plugin functions (like Immersive Mode)
 	/// </summary>
 	public static void Prepare()
 	{
+		prepared = true;
 	}
 
 	/// <summary>
@@ -12,6 +15,8 @@ public static class AppManager
 	/// </summary>
 	public static void SetImmersiveMode( bool state )
 	{
+		if( prepared )
+			AdSdk.AdService.SetImmersiveMode( state );
 	}
 
 	/// <summary>
@@ -19,5 +24,6 @@ public static class AppManager
 	/// </summary>
 	public static void Free()
 	{
+		prepared = false;
 	}
 }

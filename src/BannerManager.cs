@@ -6,24 +6,32 @@ public static class BannerManager
 	/// Cleared by Free and reported through IsReady.
 	/// </summary>
 	private static bool isReady;
+	private static string adUnitId;
+	private static IBannerAdListener listener;
 
 	public static bool IsReady { get { return isReady; } }
 
 	public static void Prepare( string bannerAdUnitId, BannerSize size, BannerPlacement placement, Color backgroundColor, IBannerAdListener listener )
 	{
+		BannerManager.adUnitId = bannerAdUnitId;
+		BannerManager.listener = listener;
+		AdSdk.AdService.PrepareBanner( ( (BannerName)size ).ToString(), (int)placement );
+		isReady = true;
 	}
 
 	public static bool IsBannerShowing()
 	{
-		return false;
+		return AdSdk.AdService.BannerShowing;
 	}
 
 	public static void ShowBanner()
 	{
+		AdSdk.AdService.ShowBanner( true );
 	}
 
 	public static void HideBanner()
 	{
+		AdSdk.AdService.ShowBanner( false );
 	}
 
 	/// <summary>
@@ -31,6 +39,7 @@ public static class BannerManager
 	/// </summary>
 	public static void PauseAds()
 	{
+		AdSdk.AdService.PauseBanner( true );
 	}
 
 	/// <summary>
@@ -38,6 +47,7 @@ public static class BannerManager
 	/// </summary>
 	public static void ResumeAds()
 	{
+		AdSdk.AdService.PauseBanner( false );
 	}
 
 	/// <summary>
@@ -45,6 +55,9 @@ public static class BannerManager
 	/// </summary>
 	public static void LoadAd()
 	{
+		AdSdk.AdService.LoadBanner( adUnitId, () =>
+				listener.OnAdSwitched( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent ).MayShowPersonalizedAds ),
+			error => listener.OnAdRequestFailed( (AdRequestErrorCode)error ) );
 	}
 
 	/// <summary>

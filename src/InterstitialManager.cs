@@ -9,6 +9,8 @@ public static class InterstitialManager
 	/// interstitial is not held back by the minimum delay.
 	/// </summary>
 	private static DateTime lastOpened;
+	private static string adUnitId;
+	private static IInterstitialAdListener listener;
 
 	public static bool IsReady { get { return isReady; } }
 
@@ -16,6 +18,8 @@ public static class InterstitialManager
 
 	public static void Prepare( string interstitialAdUnitId, IInterstitialAdListener listener )
 	{
+		InterstitialManager.adUnitId = interstitialAdUnitId;
+		InterstitialManager.listener = listener;
 	}
 
 	/// <summary>
@@ -23,6 +27,12 @@ public static class InterstitialManager
 	/// </summary>
 	public static void OpenInterstitial()
 	{
+		isReady = false;
+		AdSdk.AdService.ShowInterstitial( () =>
+			{
+				lastOpened = DateTime.Now;
+				listener.OnAdShowingInterstitial();
+			}, () => listener.OnAdClosedReturningToApp() );
 	}
 
 	/// <summary>
@@ -30,6 +40,11 @@ public static class InterstitialManager
 	/// </summary>
 	public static void LoadAd()
 	{
+		AdSdk.AdService.LoadInterstitial( adUnitId, () =>
+			{
+				isReady = true;
+				listener.OnAdReadyToShow( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent ).MayShowPersonalizedAds );
+			}, error => listener.OnAdRequestFailed( (AdRequestErrorCode)error ) );
 	}
 
 	/// <summary>

@@ -1,0 +1,6 @@
+public enum DebugLocation
+{
+	None,
+	SimulateRequiringConsentEeaUser,
+	SimulateNotRequiringConsentNonEeaUser,
+}
