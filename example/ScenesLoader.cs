@@ -15,6 +15,16 @@ namespace Example
 			loading.applyQualityLevel = true;
 			loading.FontLD = loading.FontMD = loading.FontHD = Font;
 			loading.caption = new LoadingController.Caption { English = "Loading", German = "Lade", French = "Chargement", Russian = "Загрузка" };
+			if (first)
+				FirstScene();
 		}
+
+		// What the game's first scene keeps across scenes (the interstitial, the more-games check).
+		static void FirstScene()
+		{
+			FirstSceneAds();
+		}
+
+		static partial void FirstSceneAds();
 	}
 }

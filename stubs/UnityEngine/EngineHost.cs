@@ -47,7 +47,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray())
+			{
 				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			sceneObjects.Clear();
 			coroutines.Clear();
 			pendingDestroys.Clear();
@@ -589,6 +593,7 @@ namespace UnityEngine
 				buildingScene = false;
 			}
 			AwakenAll();
+			DestroyDue();
 			SceneLoaded?.Invoke(name);
 		}
 
@@ -635,12 +640,7 @@ namespace UnityEngine
 			Camera.RenderFrame();
 			RunCoroutines(true);
 			EndOfFrame?.Invoke();
-			foreach (var pending in pendingDestroys.ToArray())
-				if (pending.Value <= Time.time)
-				{
-					pendingDestroys.Remove(pending);
-					DestroyNow(pending.Key);
-				}
+			DestroyDue();
 			if (pendingOperation != null)
 			{
 				AsyncOperation op = pendingOperation;
@@ -659,6 +659,16 @@ namespace UnityEngine
 				pendingLevel = null;
 				LoadScene(name);
 			}
+		}
+
+		static void DestroyDue()
+		{
+			foreach (var pending in pendingDestroys.ToArray())
+				if (pending.Value <= Time.time)
+				{
+					pendingDestroys.Remove(pending);
+					DestroyNow(pending.Key);
+				}
 		}
 
 		static void RunStarts()
