@@ -23,8 +23,11 @@ namespace Example
 		static void FirstScene()
 		{
 			FirstSceneAds();
+			FirstSceneServers();
 		}
 
 		static partial void FirstSceneAds();
+
+		static partial void FirstSceneServers();
 	}
 }
