@@ -15,6 +15,7 @@ namespace Example
 			loading.applyQualityLevel = true;
 			loading.FontLD = loading.FontMD = loading.FontHD = Font;
 			loading.caption = new LoadingController.Caption { English = "Loading", German = "Lade", French = "Chargement", Russian = "Загрузка" };
+			Object("indicator").AddComponent<RectTransform>().gameObject.AddComponent<LoadIndicator>();
 		}
 	}
 }

@@ -8,7 +8,5 @@ namespace Example
 		static void Consent() { }
 		static void Banner() { }
 		static void Interstitial() { }
-		static void Policy() { }
-		static void Logo() { }
 	}
 }
