@@ -5,9 +5,6 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		static void Consent() { }
-		static void Banner() { }
-		static void Interstitial() { }
 		static void Policy() { }
 		static void Logo() { }
 	}
