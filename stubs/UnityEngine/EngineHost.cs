@@ -71,6 +71,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Resources.Clear();
 			AudioListener.volume = 1f;
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
 			GUI.BeginFrame();
 			GUI.EndFrame();
 		}
