@@ -4,7 +4,6 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		static void MainMenu() { }
 		static void World(string car) { }
 	}
 }
