@@ -101,7 +101,9 @@ namespace Example
 			if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
 				&& float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
 				return new Vector2(x, Screen.height - y);
-			GUIElement element = ScreenReport.Elements().LastOrDefault(e => e.name == target || e is GUIText t && t.text == target);
+			var screen = new Rect(0f, 0f, Screen.width, Screen.height);
+			GUIElement element = ScreenReport.Elements().Where(e => e.name == target || e is GUIText t && t.text == target)
+				.OrderBy(e => screen.Overlaps(e.GetScreenRect())).LastOrDefault();
 			if (element != null)
 				return element.GetScreenRect().center;
 			GUI.Control control = GUI.LastFrame.LastOrDefault(c => c.Text == target);

@@ -224,7 +224,8 @@ namespace UnityEngine
 
 		public static IEnumerable<string> Lines()
 		{
-			foreach (GUIElement e in Elements())
+			var screen = new Rect(0f, 0f, Screen.width, Screen.height);
+			foreach (GUIElement e in Elements().Where(e => screen.Overlaps(e.GetScreenRect())))
 				yield return (e is GUIText t ? "text " + Quote(t.text) : "texture " + Quote(((GUITexture)e).texture?.name)) + " at " + Format(TopLeft(e.GetScreenRect()));
 			foreach (UI.Text t in EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UI.Text>()).Where(t => t.enabled))
 				yield return "ui text " + Quote(t.text);
