@@ -5,6 +5,5 @@ namespace Example
 	public static partial class Scenes
 	{
 		static void MainMenu() { }
-		static void World(string car) { }
 	}
 }

@@ -10,6 +10,8 @@ public class DriveThruZone : MonoBehaviour {
 
 	public int id;
 	public bool canDisableSectorTime;
+	// Passing this zone starts the level's sector timer, and its failure then lowers the rank.
+	public bool canEnableSectorTime;
 	public Color baseColor;
 	public Color clearedColor;
 	public Color wrongColor;
@@ -114,6 +116,12 @@ public class DriveThruZone : MonoBehaviour {
 				// Makes the following id the current zone.
 				levelControl.zoneID++;
 				levelControl.zonesToComplete--;
+				
+				if(canEnableSectorTime){
+					levelControl.sectorTimeOffset();
+					levelControl.deterSectorTimer();
+					levelControl.sectorTimer.enabled = true;
+				}
 				
 				if(canDisableSectorTime){
 					levelControl.sectorTimer.enabled = false;

@@ -47,7 +47,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in sceneObjects.ToArray())
+			{
 				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			sceneObjects.Clear();
 			coroutines.Clear();
 			pendingDestroys.Clear();
