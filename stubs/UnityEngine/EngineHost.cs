@@ -656,6 +656,7 @@ namespace UnityEngine
 			}
 			if (pendingLevel != null)
 			{
+				RunStarts();
 				string name = pendingLevel;
 				pendingLevel = null;
 				LoadScene(name);

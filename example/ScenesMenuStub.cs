@@ -1,9 +1,0 @@
-using UnityEngine;
-
-namespace Example
-{
-	public static partial class Scenes
-	{
-		static void World(string car) { }
-	}
-}
