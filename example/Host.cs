@@ -127,6 +127,11 @@ namespace Example
 			int frames = Mathf.RoundToInt(seconds / EngineHost.FrameTime);
 			for (int i = 1; i < frames && !Quit; i++)
 				EngineHost.Step();
+			Release(at);
+		}
+
+		void Release(Vector2 at)
+		{
 			Input.SetMouse(at, false);
 			Input.SetTouches(MakeTouch(at, Vector2.zero, TouchPhase.Ended));
 			EngineHost.Step();
@@ -150,11 +155,7 @@ namespace Example
 				Input.SetTouches(MakeTouch(at, step, TouchPhase.Moved));
 				EngineHost.Step();
 			}
-			Input.SetMouse(at, false);
-			Input.SetTouches(MakeTouch(at, Vector2.zero, TouchPhase.Ended));
-			EngineHost.Step();
-			Input.SetTouches();
-			EngineHost.Step();
+			Release(at);
 		}
 
 		public void Key(KeyCode key)
