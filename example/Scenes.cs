@@ -11,6 +11,7 @@ namespace Example
 		public static void Register()
 		{
 			RegisterArt();
+			ServerAddresses();
 			EngineHost.AddScene("loader_aml", () => Loader("mainmenu", false, true));
 			EngineHost.AddScene("consent", Consent);
 			EngineHost.AddScene("banner", Banner);

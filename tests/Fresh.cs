@@ -24,13 +24,25 @@ namespace Tests
 			foreach (Type type in new[] { typeof(GlobalInit.Setting), typeof(GlobalInit.GameState) })
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 					f.SetValue(null, null);
+			// The servers' scripts, as their classes start; MoreGameChecker takes its addresses from
+			// BrGlobals, which the host sets from Settings.
+			Type checker = typeof(MoreGameChecker);
+			BindingFlags hidden = BindingFlags.Static | BindingFlags.NonPublic;
+			checker.GetField("initialized", hidden).SetValue(null, false);
+			checker.GetField("LocalPath", hidden).SetValue(null, null);
+			checker.GetField("appleUrl", hidden).SetValue(null, BrGlobals.MORE_GAME_URL);
+			checker.GetField("appleMd5Url", hidden).SetValue(null, BrGlobals.MORE_GAME_MD5_URL);
+			MoreGameChecker.HasGames = false;
+			MoreGameLoader.GameList = null;
+			MoreGameLoader.Instance = null;
+			MoreGameIcon.shouldUpdate = RateGameIcon.shouldUpdate = false;
 		}
 
 		// A host on a new data folder, or on the given one for a restart.
 		public static Host Start(string scene = null, string data = null, int width = 1280, int height = 720)
 		{
-			ClearStatics();
 			var host = new Host(width, height, UnityEngine.SystemLanguage.English, data ?? NewDataFolder());
+			ClearStatics();
 			if (scene != null)
 				host.Start(scene);
 			return host;

@@ -65,6 +65,8 @@ namespace UnityEngine
 
 		public void Dispose() { }
 
-		internal override bool KeepWaiting() { return !isDone; }
+		// A coroutine waiting on a download gives it up to a frame of real time, so the host's frames keep
+		// pace with a server.
+		internal override bool KeepWaiting() { return !request.Wait(17); }
 	}
 }
