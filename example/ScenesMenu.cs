@@ -118,6 +118,7 @@ namespace Example
 				e.shadow = e.rShadow.transform;
 			}
 			menu.CarMat = new MainMenuController.CarMaterials { Body = Material("car_body"), Lights = Material("car_lights"), Shadow = Material("car_shadow"), Wheel = Material("car_wheel"), Hidden = Material("hidden") };
+			MenuServers(menu);
 		}
 
 		// A caption that flies in from a side; further captions are its alternatives (switch values).

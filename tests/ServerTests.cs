@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Example;
 using StbImageWriteSharp;
 using UnityEngine;
@@ -7,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The servers are file:// addresses into a temp folder.
+	// The servers are file:// addresses into a temp folder; statistics go to a listener on loopback.
 	public class ServerTests : IDisposable
 	{
 		readonly string server = Fresh.NewDataFolder();
@@ -27,6 +32,179 @@ namespace Tests
 				new System.Random(1).NextBytes(pixels);
 			using (FileStream stream = File.Create(Path.Combine(server, file)))
 				new ImageWriter().WriteJpg(pixels, width, height, ColorComponents.RedGreenBlue, stream, 100);
+		}
+
+		// The main menu flown in, on a start that has seen the quality notice.
+		static Host Menu(string data, string scene = "mainmenu")
+		{
+			Host host = Fresh.Start(null, data);
+			PlayerPrefs.SetInt("YouKnowAboutQuality", 1);
+			host.Start(scene);
+			for (int i = 0; i < 100 && EngineHost.LoadedScene != "mainmenu"; i++)
+				host.Wait(0.1f);
+			host.Wait(1.5f);
+			return host;
+		}
+
+		void ServeAd()
+		{
+			Settings.Set("housead", Url("ad.txt"));
+			Settings.Set("housead-image", "file://" + server + "/");
+			Serve("ad.txt", "wsha_ab12c.jpg");
+			Image("wsha_ab12c.jpg", 320, 100);
+		}
+
+		// The shown ad's rectangle, top-left origin.
+		static string Ad()
+		{
+			GUITexture ad = GameObject.Find("sField")?.GetComponent<GUITexture>();
+			if (ad == null)
+				return null;
+			Rect r = ScreenReport.TopLeft(ad.GetScreenRect());
+			return string.Join(",", new[] { r.x, r.y, r.width, r.height }.Select(Mathf.RoundToInt));
+		}
+
+		[Fact]
+		public void TheMoreGamesListShowsTheMoreIconThatOpensItsPageAndHidesForGood()
+		{
+			Settings.Set("moregame", Url("moregame.json"));
+			Settings.Set("moregame-md5", Url("moregame.md5"));
+			Settings.Set("moregame-page", "http://127.0.0.1/more");
+			Serve("moregame.json", "[{\"name\":\"Other game\"}]");
+			Serve("moregame.md5", "1");
+			string data = Fresh.NewDataFolder();
+			Host host = Menu(data, "loader_aml");
+			Assert.Equal("Other game", MoreGameLoader.GameList[0]["name"]);
+			host.Command("click more");
+			host.Wait(0.1f);
+			Assert.Contains("[open] http://127.0.0.1/more", host.Log);
+			Assert.Null(GameObject.Find("more"));
+			Menu(data, "loader_aml");
+			Assert.NotNull(MoreGameLoader.GameList);
+			Assert.Null(GameObject.Find("more"));
+		}
+
+		[Fact]
+		public void TheRatingIconOpensItsPageAndHidesForGood()
+		{
+			Settings.Set("rate-page", "http://127.0.0.1/rate");
+			string data = Fresh.NewDataFolder();
+			Host host = Menu(data);
+			host.Command("click rate");
+			host.Wait(0.1f);
+			Assert.Contains("[open] http://127.0.0.1/rate", host.Log);
+			Assert.Null(GameObject.Find("rate"));
+			Menu(data);
+			Assert.Null(GameObject.Find("rate"));
+		}
+
+		[Fact]
+		public void TheHouseAdShowsBelowItsReferenceSizedByTheScreenAndComesFromTheCacheNextTime()
+		{
+			ServeAd();
+			string data = Fresh.NewDataFolder();
+			Fresh.Start("mainmenu", data).Wait(0.1f);
+			Assert.Equal("1016,146,238,74", Ad());
+			Assert.True(File.Exists(Path.Combine(data, "ab12c.jpg")));
+			File.Delete(Path.Combine(server, "wsha_ab12c.jpg"));
+			Fresh.Start("mainmenu", data, 1920, 1080).Wait(0.1f);
+			Assert.Equal("1562,218,320,100", Ad());
+		}
+
+		[Theory]
+		[InlineData(wsSuperAd.SuperAdModes.Smart, wsSuperAd.AlignModes.BottomLeft, "0,646,238,74")]
+		[InlineData(wsSuperAd.SuperAdModes.Smart, wsSuperAd.AlignModes.Center, "-119,683,238,74")]
+		[InlineData(wsSuperAd.SuperAdModes.Legacy, wsSuperAd.AlignModes.Left, "521,36,238,74")]
+		[InlineData(wsSuperAd.SuperAdModes.TextureOnly, wsSuperAd.AlignModes.Center, null)]
+		public void TheHouseAdIsPlacedByItsModeAndAlignment(wsSuperAd.SuperAdModes mode, wsSuperAd.AlignModes alignment, string rect)
+		{
+			ServeAd();
+			Host host = Fresh.Start("mainmenu");
+			wsSuperAd ad = GameObject.Find("_housead").GetComponent<wsSuperAd>();
+			ad.AdMode = mode;
+			ad.Alignment = alignment;
+			host.Wait(0.1f);
+			Assert.Equal(rect, Ad());
+			Assert.Equal(mode == wsSuperAd.SuperAdModes.TextureOnly ? 320 : 0, ad.deliveredTexture?.width ?? 0);
+		}
+
+		[Fact]
+		public void ControlSizesBackAndEveryLevelStateSendOneRequestEachAndNoAddressSendsNone()
+		{
+			Host host = Menu(null);
+			void ControlSizes()
+			{
+				foreach (string button in new[] { "options", "control_sizes", "sizes_back" })
+				{
+					host.Command("click " + button);
+					host.Wait(1.3f);
+				}
+			}
+			ControlSizes();
+			Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "wsBackgroundRequest");
+
+			var tcp = new TcpListener(IPAddress.Loopback, 0);
+			tcp.Start();
+			string stats = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/stats/";
+			tcp.Stop();
+			var requests = new List<string>();
+			using var listener = new HttpListener();
+			listener.Prefixes.Add(stats);
+			listener.Start();
+			Task.Run(async () =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext context = await listener.GetContextAsync();
+					lock (requests)
+						requests.Add(context.Request.Url.Query);
+					context.Response.Close();
+				}
+			});
+			void Sent(params int[] states)
+			{
+				string[] expected = states.Select(s => s < 0 ? "?t=a&g=bp3d&a=0" : "?t=l&g=bp3d&l=" + s).OrderBy(q => q).ToArray();
+				for (int i = 0; i < 120 && requests.Count < expected.Length; i++)
+					host.Wait(1f / 60f);
+				host.Wait(0.1f);
+				lock (requests)
+				{
+					Assert.Equal(expected, requests.OrderBy(q => q));
+					requests.Clear();
+				}
+			}
+			Settings.Set("stats", stats);
+			host = Menu(null);
+			ControlSizes();
+			Sent(-1);
+
+			GlobalInit.GameState.LoadCar = GlobalInit.GameState.LoadMission = GlobalInit.GameState.LoadAsEasy = 1;
+			host.Start("world_Compact");
+			host.Wait(3.2f);
+			Sent((int)LevelLogState.Start);
+			host.Command("press throttle 1.5");
+			host.Command("press brake 1.5");
+			host.Wait(6.2f);
+			Sent((int)LevelLogState.Success);
+			host.Command("click Restart");
+			host.Wait(3.2f);
+			Sent((int)LevelLogState.RestartOnSuccess, (int)LevelLogState.Start);
+			host.Command("key Escape");
+			host.Command("click Restart");
+			host.Wait(3.2f);
+			Sent((int)LevelLogState.RestartOnPause, (int)LevelLogState.Start);
+			host.Command("key Escape");
+			host.Command("click Exit");
+			Sent((int)LevelLogState.Cancel);
+
+			GlobalInit.GameState.LoadAsEasy = 0;
+			host.Start("world_Compact");
+			host.Wait(3.2f);
+			host.Command("press throttle 8");
+			host.Wait(2f);
+			Sent((int)LevelLogState.Start, (int)LevelLogState.Fail);
+			host.Command("click Restart");
+			Sent((int)LevelLogState.RestartOnFail, (int)LevelLogState.Start);
 		}
 
 		[Fact]

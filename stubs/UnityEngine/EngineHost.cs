@@ -620,6 +620,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveScripts())
 				if (Live(mb))
 					Call(mb, "Update");
+			// Scripts added during Update start in the same frame, before a scene load at its end.
+			RunStarts();
 			RunCoroutines(false);
 			foreach (GameObject go in sceneObjects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy)
