@@ -187,6 +187,7 @@ namespace Example
 				"Sector time is up", "Zone cleared", "Sector time missed", "No lives left", "Lives lost", "Over the gold time", "Two wheels off the ground too long"
 			}.Select(s => new LevelController.multiLangString { usingName = s, English = s, German = "", French = "", Russian = "" }).ToArray();
 			level.Car = Rig(car);
+			Dressing.Add(car, level);
 		}
 
 		static RankControl Rank()

@@ -30,6 +30,9 @@ public abstract class CarController : MonoBehaviour
 		brakeKey = brake > 0f;
 		float stop = Mathf.Max(brake, Mathf.Clamp01(handbrake)), dt = Time.fixedDeltaTime;
 		drivetrain.Step(throttle, stop, targetGear, dt);
+		Rigidbody body = GetComponent<Rigidbody>();
+		if (body != null)
+			drivetrain.velo /= 1f + body.drag * dt;
 		float velo = drivetrain.velo;
 		// Bicycle model: yaw rate in radians per second from speed and front wheel angle.
 		float yawRate = velo / wheelbase * Mathf.Tan(steering * maxSteerAngle * Mathf.Deg2Rad);
