@@ -179,6 +179,7 @@ namespace Tests
 			Sent(-1);
 
 			GlobalInit.GameState.LoadCar = GlobalInit.GameState.LoadMission = GlobalInit.GameState.LoadAsEasy = 1;
+			PlayerPrefs.SetInt("FirstStart", 3);
 			host.Start("world_Compact");
 			host.Wait(3.2f);
 			Sent((int)LevelLogState.Start);
