@@ -1104,10 +1104,10 @@ public class MainMenuController : MonoBehaviour
 		// Locked for now
 		} else if (!commingSoonState) 
 		{
-			readStats(selCar, index);			
+			readStats(GlobalInit.CarStates[index - 1].Name, index - 1);
 			carSelectionMenu.start.SwitchAltCaption(1);
-			// A locked car's start caption gets its stars as "(earned/required)", for example
-			// "(12/20)".
+			// A locked car's start caption gets the stars of the car before it, which unlock it,
+			// as "(earned/required)", for example "(12/20)".
 			carSelectionMenu.start.guiText.text += "(" + (carsEasyRank + carsNormalRank) + "/" + GlobalInit.CarStates[csIndex - 1].requiredStars + ")";
 
 			if (carSelectionMenu.rankBase.visible) carSelectionMenu.rankBase.blend(false);

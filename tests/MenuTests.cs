@@ -187,7 +187,7 @@ namespace Tests
 				seen.Add(Car());
 			}
 			Assert.Equal(new[] { "Villain Locked (0/12)", "Compact Start 12/90", "Elegant Start 2/90" }, seen.Take(3));
-			Assert.StartsWith("Mountain Locked (", seen[3]);
+			Assert.Equal("Mountain Locked (2/9)", seen[3]);
 		}
 
 		[Fact]
