@@ -19,14 +19,6 @@ namespace UnityEngine
 			m_OutTangent = 0f;
 		}
 
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			m_Time = time;
-			m_Value = value;
-			m_InTangent = inTangent;
-			m_OutTangent = outTangent;
-		}
-
 		public float time { get { return m_Time; } set { m_Time = value; } }
 		public float value { get { return m_Value; } set { m_Value = value; } }
 		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
@@ -43,22 +35,6 @@ namespace UnityEngine
 			SetKeys(keys);
 		}
 
-		public AnimationCurve()
-		{
-			m_Keys = new Keyframe[0];
-		}
-
-		// Like Unity, reading returns a copy and assigning sorts the keys by time.
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set { SetKeys(value); }
-		}
-
-		public int length { get { return m_Keys.Length; } }
-
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
 		private void SetKeys(Keyframe[] keys)
 		{
 			if (keys == null)
@@ -69,44 +45,6 @@ namespace UnityEngine
 			Keyframe[] copy = (Keyframe[])keys.Clone();
 			Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
 			m_Keys = copy;
-		}
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_Keys.Length; i++)
-			{
-				if (m_Keys[i].time == key.time)
-				{
-					return -1;
-				}
-			}
-			List<Keyframe> list = new List<Keyframe>(m_Keys);
-			int index = 0;
-			while (index < list.Count && list[index].time < key.time)
-			{
-				index++;
-			}
-			list.Insert(index, key);
-			m_Keys = list.ToArray();
-			return index;
-		}
-
-		public int MoveKey(int index, Keyframe key)
-		{
-			RemoveKey(index);
-			return AddKey(key);
-		}
-
-		public void RemoveKey(int index)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Keys);
-			list.RemoveAt(index);
-			m_Keys = list.ToArray();
 		}
 
 		public float Evaluate(float time)
@@ -148,30 +86,6 @@ namespace UnityEngine
 			float h01 = -2f * s3 + 3f * s2;
 			float h11 = s3 - s2;
 			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd)
-			{
-				return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			}
-			float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd)
-			{
-				return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			}
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
 		}
 	}
 }

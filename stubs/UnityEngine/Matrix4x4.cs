@@ -11,14 +11,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-		}
-
 		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 identity
@@ -91,59 +83,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector4 GetColumn(int index)
-		{
-			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-		}
-
-		public Vector4 GetRow(int index)
-		{
-			return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-		}
-
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x;
-			this[index, 1] = row.y;
-			this[index, 2] = row.z;
-			this[index, 3] = row.w;
-		}
-
-		public bool isIdentity { get { return this == identity; } }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-				{
-					for (int c = 0; c < 4; c++)
-					{
-						t[r, c] = this[c, r];
-					}
-				}
-				return t;
-			}
-		}
-
-		public float determinant
-		{
-			get
-			{
-				double[] inv;
-				return (float)Cofactors(out inv);
-			}
-		}
-
 		public Matrix4x4 inverse
 		{
 			get
@@ -192,9 +131,6 @@ namespace UnityEngine
 			return m[0] * inv[0] + m[1] * inv[4] + m[2] * inv[8] + m[3] * inv[12];
 		}
 
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-		public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
-
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
 			Matrix4x4 r = new Matrix4x4();
@@ -208,29 +144,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(
-				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-		}
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float px = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float py = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float pz = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float pw = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			if (pw != 0f && pw != 1f)
-			{
-				float inv = 1f / pw;
-				return new Vector3(px * inv, py * inv, pz * inv);
-			}
-			return new Vector3(px, py, pz);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
@@ -239,29 +152,12 @@ namespace UnityEngine
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
 		}
 
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
 		public static Matrix4x4 Translate(Vector3 v)
 		{
 			Matrix4x4 m = identity;
 			m.m03 = v.x;
 			m.m13 = v.y;
 			m.m23 = v.z;
-			return m;
-		}
-
-		public static Matrix4x4 Scale(Vector3 v)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = v.x;
-			m.m11 = v.y;
-			m.m22 = v.z;
 			return m;
 		}
 
@@ -294,11 +190,6 @@ namespace UnityEngine
 			m.m13 = pos.y;
 			m.m23 = pos.z;
 			return m;
-		}
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
 		}
 
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
@@ -337,17 +228,6 @@ namespace UnityEngine
 				h = h * 31 + this[i].GetHashCode();
 			}
 			return h;
-		}
-
-		public override string ToString()
-		{
-			CultureInfo c = CultureInfo.InvariantCulture;
-			string s = "";
-			for (int r = 0; r < 4; r++)
-			{
-				s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t" + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
-			}
-			return s;
 		}
 	}
 }
