@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Keyframe and AnimationCurve (Hermite-interpolated curve).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

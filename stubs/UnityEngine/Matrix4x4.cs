@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Matrix4x4 (row/column fields mRC, column vectors).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
@@ -190,44 +189,6 @@ namespace UnityEngine
 			m.m13 = pos.y;
 			m.m23 = pos.z;
 			return m;
-		}
-
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-		{
-			for (int i = 0; i < 16; i++)
-			{
-				if (a[i] != b[i])
-				{
-					return false;
-				}
-			}
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
-
-		public bool Equals(Matrix4x4 other)
-		{
-			for (int i = 0; i < 16; i++)
-			{
-				if (!this[i].Equals(other[i]))
-				{
-					return false;
-				}
-			}
-			return true;
-		}
-
-		public override bool Equals(object other) { return other is Matrix4x4 && Equals((Matrix4x4)other); }
-
-		public override int GetHashCode()
-		{
-			int h = 17;
-			for (int i = 0; i < 16; i++)
-			{
-				h = h * 31 + this[i].GetHashCode();
-			}
-			return h;
 		}
 	}
 }

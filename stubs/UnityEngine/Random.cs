@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Random, a seeded (repeatable) random source.
-using System;
-
 namespace UnityEngine
 {
 	public static class Random
