@@ -42,29 +42,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : YieldInstruction
-	{
-		public abstract bool keepWaiting { get; }
-
-		internal override bool KeepWaiting() { return keepWaiting; }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
@@ -81,8 +58,6 @@ namespace UnityEngine
 			this.methodName = methodName;
 			stack.Push(routine);
 		}
-
-		internal bool Holds(IEnumerator routine) { return stack.Contains(routine); }
 
 		internal override bool KeepWaiting() { return !finished; }
 

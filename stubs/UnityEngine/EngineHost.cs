@@ -333,18 +333,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour owner, string methodName, float time, float repeatRate)
-		{
-			yield return new WaitForSeconds(time);
-			while (true)
-			{
-				Call(owner, methodName);
-				if (repeatRate < 0f)
-					yield break;
-				yield return new WaitForSeconds(repeatRate);
-			}
-		}
-
 		#endregion
 
 		#region Destroy and Instantiate

@@ -60,11 +60,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null, null); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, null, null, parent); }
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation, null); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, position, rotation, null); }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -81,18 +77,13 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelf = true;
 		internal bool keepOnLoad;
 		internal bool isAsset;
-		internal bool awakened;
 		Transform transformComponent;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -105,8 +96,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformComponent; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public string tag { get; set; } = "Untagged";
 
@@ -123,10 +112,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-		public bool isStatic { get; set; }
-
 		public void SetActive(bool value)
 		{
 			if (activeSelf == value)
@@ -142,8 +127,6 @@ namespace UnityEngine
 				activeSelf = false;
 			}
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		internal Component AttachComponent(Type type)
 		{
@@ -186,39 +169,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type)
-					return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-
-		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var found = new List<Component>();
-			CollectInChildren(type, includeInactive, found);
-			return found.ToArray();
-		}
-
-		void CollectInChildren(Type type, bool includeInactive, List<Component> found)
-		{
-			if (!includeInactive && !activeInHierarchy)
-				return;
-			found.AddRange(GetComponents(type));
-			foreach (Transform child in transform.children.ToArray())
-				child.gameObject.CollectInChildren(type, includeInactive, found);
-		}
 
 		public T GetComponentInParent<T>()
 		{
@@ -229,13 +180,6 @@ namespace UnityEngine
 					return c;
 			}
 			return default(T);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour)
-					EngineHost.Call(c, methodName, value);
 		}
 
 		public static GameObject Find(string name)
@@ -258,18 +202,8 @@ namespace UnityEngine
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 
 	public class Component : Object
@@ -290,30 +224,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-
-		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-
-		public Renderer renderer { get { return gameObject.renderer; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Collider collider { get { return gameObject.collider; } }
 		public GUIText guiText { get { return gameObject.guiText; } }
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Animation animation { get { return gameObject.animation; } }
 	}
 
 	public class Behaviour : Component
@@ -332,16 +244,12 @@ namespace UnityEngine
 				EngineHost.OnEnabledChanged(this, value);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledValue && !destroyed && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 
@@ -353,37 +261,11 @@ namespace UnityEngine
 			return result as Coroutine;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.stopped = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines)
-				if (c.Holds(routine))
-					c.stopped = true;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines)
-				if (c.methodName == methodName)
-					c.stopped = true;
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines)
 				c.stopped = true;
 		}
-
-		public void Invoke(string methodName, float time) { StartCoroutine(EngineHost.InvokeLater(this, methodName, time, -1f)); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(EngineHost.InvokeLater(this, methodName, time, repeatRate)); }
-
-		public void CancelInvoke() { StopCoroutine("Invoke"); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -394,22 +276,14 @@ namespace UnityEngine
 		public Type m_Type0, m_Type1, m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class PropertyAttribute : Attribute { }
 
 	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 }
