@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace AdSdk
 {
-	public enum AdError { InternalError, InvalidRequestOrAdUnitId, NetworkError, NoFill }
+	public enum AdError { InvalidRequestOrAdUnitId }
 
 	public static class AdService
 	{

@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine: the legacy screen elements GUIText and GUITexture, placed by their transform.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter }
 
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAlignment { Left, Center }
 
 	public abstract class GUIElement : Behaviour
 	{

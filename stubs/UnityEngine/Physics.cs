@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum RigidbodyInterpolation { None, Interpolate }
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	public class PhysicMaterial : Object { }
 
@@ -72,8 +72,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics

@@ -15,12 +15,9 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
-		public static float fixedTime { get { return time; } }
-		public static int frameCount { get { return EngineHost.FrameCount; } }
 
 		public static float timeScale
 		{
@@ -46,7 +43,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -73,10 +70,6 @@ namespace UnityEngine
 		public static Touch[] touches { get; private set; } = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
 		public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool anyKey { get { return held.Count > 0 || buttons.Any(b => b); } }
-		public static bool anyKeyDown { get { return held.Except(heldBefore).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown); } }
 
 		public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -84,29 +77,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return buttons[button] && !buttonsBefore[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttons[button] && buttonsBefore[button]; }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !heldBefore.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && heldBefore.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyOf(name)); }
-		public static bool GetButton(string name) { return GetKey(KeyOf(name)); }
-
-		static KeyCode KeyOf(string name)
-		{
-			switch (name.ToLowerInvariant())
-			{
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "space": return KeyCode.Space;
-				case "escape": return KeyCode.Escape;
-				case "return": case "enter": return KeyCode.Return;
-			}
-			KeyCode code;
-			return Enum.TryParse(name, true, out code) ? code : KeyCode.None;
-		}
 
 		public static float GetAxis(string axisName)
 		{
@@ -123,8 +94,6 @@ namespace UnityEngine
 			}
 			return 0f;
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static float Axis(KeyCode a, KeyCode b) { return held.Contains(a) || held.Contains(b) ? 1f : 0f; }
 
@@ -175,33 +144,13 @@ namespace UnityEngine
 		#endregion
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+	public enum ScreenOrientation { Unknown, Portrait, LandscapeLeft }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 160f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum SystemLanguage
@@ -212,15 +161,12 @@ namespace UnityEngine
 		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = Hugarian
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsPlayer, OSXPlayer, WindowsEditor, OSXEditor }
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal string sceneName;
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 
 		internal override bool KeepWaiting() { return !isDone; }
 	}
@@ -229,26 +175,13 @@ namespace UnityEngine
 	{
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-data");
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get; set; } = "1.0";
-		public static int levelCount { get { return EngineHost.BuildList.Count; } }
 		public static int loadedLevel { get { return EngineHost.SceneIndex(EngineHost.LoadedScene); } }
-		public static string loadedLevelName { get { return EngineHost.LoadedScene; } }
-		public static bool isLoadingLevel { get; internal set; }
 
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name); }
 
 		public static void LoadLevel(int index) { EngineHost.RequestLoad(EngineHost.SceneName(index) ?? "#" + index); }
 
 		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestLoadAsync(name); }
-
-		public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.RequestLoadAsync(EngineHost.SceneName(index) ?? "#" + index); }
 
 		public static void OpenURL(string url) { EngineHost.Print("[open] " + url); EngineHost.OpenedUrls.Add(url); }
 
@@ -312,12 +245,8 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
@@ -326,15 +255,9 @@ namespace UnityEngine
 			if (Values.Remove(key))
 				Save();
 		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -350,19 +273,9 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Resources
@@ -395,11 +308,6 @@ namespace UnityEngine
 	{
 		static Dictionary<string, int> layers;
 
-		public int value { get; set; }
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-
 		// The layer names come from the project's own settings file, TagManager.txt (index and name a line).
 		static Dictionary<string, int> Layers
 		{
@@ -422,20 +330,6 @@ namespace UnityEngine
 		}
 
 		public static int NameToLayer(string layerName) { return Layers.TryGetValue(layerName, out int index) ? index : -1; }
-
-		public static string LayerToName(int layer) { return Layers.FirstOrDefault(p => p.Value == layer).Key ?? string.Empty; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer >= 0)
-					mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 
 	public static class QualitySettings
@@ -443,8 +337,6 @@ namespace UnityEngine
 		static int level = 2;
 
 		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-
-		public static int GetQualityLevel() { return level; }
 
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 

@@ -58,14 +58,6 @@ namespace UnityEngine
 
 		public Material() { }
 
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
-			colors = new Dictionary<string, Color>(source.colors);
-		}
-
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 
@@ -76,8 +68,6 @@ namespace UnityEngine
 			else
 				colors[name] = value;
 		}
-
-		public Color GetColor(string name) { return name == "_Color" ? color : colors.TryGetValue(name, out Color c) ? c : Color.clear; }
 	}
 
 	public class Font : Object
