@@ -84,6 +84,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AMalformedInterstitialIdFailsAsAnInvalidRequestAndRetriesAfterAMinute()
+		{
+			Host host = Fresh.Start("interstitial");
+			_InterstitialAd ad = UnityEngine.Object.FindObjectOfType<_InterstitialAd>();
+			ad.MyInterstitialAdUnit = "ca-app-pub-123";
+			ad.ReInit();
+			host.Wait(0.6f);
+			Assert.NotNull(Control("Ad request failed with error InvalidRequestOrAdUnitId"));
+			Assert.Contains("[log] Retrying to load interstitial ad in 60 sec..", host.Log);
+		}
+
+		[Fact]
 		public void InterstitialOpensWhenReadyNotAgainWithinTheDelayAndLoadsTheNextAfterClosing()
 		{
 			Host host = Fresh.Start("interstitial");

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace AdSdk
 {
-	public enum AdError { InvalidRequestOrAdUnitId }
+	public enum AdError { InvalidRequestOrAdUnitId = 1 }
 
 	public static class AdService
 	{

@@ -68,6 +68,8 @@ namespace UnityEngine
 			else
 				colors[name] = value;
 		}
+
+		public Color GetColor(string name) { return name == "_Color" ? color : colors.TryGetValue(name, out Color c) ? c : Color.clear; }
 	}
 
 	public class Font : Object
