@@ -22,14 +22,6 @@ namespace Tests
 			return host;
 		}
 
-		static string Screen(Host host)
-		{
-			Assert.DoesNotContain(host.Log, l => l.StartsWith("[error]"));
-			host.Log.Clear();
-			host.Show();
-			return string.Join("\n", host.Log);
-		}
-
 		static T Of<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
 		static Transform Car { get { return GameObject.Find("Car").transform; } }
@@ -52,11 +44,11 @@ namespace Tests
 			Assert.Equal(new Vector3(5f, 5f, 0f), cam.transform.position);
 			host.Wait(0.7f);
 			Assert.Equal(0f, Car.GetComponent<Drivetrain>().velo);
-			Assert.Contains("text \"Fahre in die markierte Zone vor dir und halte darin.\"", Screen(host));
+			Assert.Contains("text \"Fahre in die markierte Zone vor dir und halte darin.\"", Fresh.Screen(host));
 			host.Command("click 100 100");
 			host.Command("click tutorial_1");
 			host.Command("click tutorial_2");
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Contains("texture \"tutorial_3\"", screen);
 			Assert.DoesNotContain("tutorial_2", screen);
 			host.Command("press throttle 0.5");
@@ -69,7 +61,7 @@ namespace Tests
 			host.Command("press throttle 1");
 			Assert.True(Car.position.z > z + 1f);
 			Assert.Same(GameObject.Find("camTarget").transform, cam.camTarget);
-			Assert.DoesNotContain("tutorial", Screen(host));
+			Assert.DoesNotContain("tutorial", Fresh.Screen(host));
 
 			host = Play(data: data);
 			Assert.Null(GameObject.Find("tutorial"));

@@ -47,5 +47,14 @@ namespace Tests
 				host.Start(scene);
 			return host;
 		}
+
+		// What `show` prints, after checking that no error was logged since the last look.
+		public static string Screen(Host host)
+		{
+			Assert.DoesNotContain(host.Log, l => l.StartsWith("[error]"));
+			host.Log.Clear();
+			host.Show();
+			return string.Join("\n", host.Log);
+		}
 	}
 }

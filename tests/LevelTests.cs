@@ -22,14 +22,6 @@ namespace Tests
 			return host;
 		}
 
-		static string Screen(Host host)
-		{
-			Assert.DoesNotContain(host.Log, l => l.StartsWith("[error]"));
-			host.Log.Clear();
-			host.Show();
-			return string.Join("\n", host.Log);
-		}
-
 		static LevelController Level { get { return GameObject.Find("_logic").GetComponent<LevelController>(); } }
 
 		static GameObject Car { get { return GameObject.Find("Car"); } }
@@ -66,13 +58,13 @@ namespace Tests
 		{
 			Host host = Play(1, countdown: false);
 			host.Wait(0.5f);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Contains("counter_3", screen);
 			Assert.DoesNotContain("hud_lifes", screen);
 			host.Wait(1f);
-			Assert.Contains("counter_2", Screen(host));
+			Assert.Contains("counter_2", Fresh.Screen(host));
 			host.Wait(1.7f);
-			screen = Screen(host);
+			screen = Fresh.Screen(host);
 			Assert.DoesNotContain("counter_", screen);
 			Assert.Contains("text \"6\"", screen);
 			Assert.Contains("text \"0/1\"", screen);
@@ -93,7 +85,7 @@ namespace Tests
 			Assert.Equal(2, drive.gear);
 			Assert.True(drive.velo > 4f);
 			Assert.True(sound.Throttle.source.volume > sound.Idle.source.volume);
-			Assert.Contains("text \"" + Mathf.Round(drive.velo * 3.6f) + "\"", Screen(host));
+			Assert.Contains("text \"" + Mathf.Round(drive.velo * 3.6f) + "\"", Fresh.Screen(host));
 			Assert.True(cam.transform.position.z < Car.transform.position.z);
 			Hold(host, "brake", 0.2f);
 			Assert.True(lights.brakeLights.GetComponent<Renderer>().enabled);
@@ -152,7 +144,7 @@ namespace Tests
 		{
 			Host host = Play(1, car: 5);
 			host.Command("press throttle 1");
-			Assert.Contains("text \"" + Mathf.Round(Car.GetComponent<Drivetrain>().velo * 2.237f) + "\"", Screen(host));
+			Assert.Contains("text \"" + Mathf.Round(Car.GetComponent<Drivetrain>().velo * 2.237f) + "\"", Fresh.Screen(host));
 		}
 
 		[Fact]
@@ -183,7 +175,7 @@ namespace Tests
 			Assert.Equal("zoneComplete", Of<AudioSource>("audio_env").clip.name);
 			Assert.True(Of<AudioSource>("audio_env").isPlaying);
 			host.Wait(0.1f);
-			Assert.Contains("text \"1/3\"", Screen(host));
+			Assert.Contains("text \"1/3\"", Fresh.Screen(host));
 			Assert.Equal("zone_next", Decal("parking_zone_3"));
 			Car.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 			host.Wait(0.1f);
@@ -198,7 +190,7 @@ namespace Tests
 			Assert.Equal(2, Level.zoneID);
 			Assert.True(Level.sectorTimer.enabled);
 			host.Wait(0.3f);
-			Assert.Matches("text \"1[0-9]sec\"", Screen(host));
+			Assert.Matches("text \"1[0-9]sec\"", Fresh.Screen(host));
 			host.Command("press throttle 1.5");
 			Assert.False(Level.sectorTimer.enabled);
 			Assert.True(Level.levelHasFinished);
@@ -214,11 +206,11 @@ namespace Tests
 			host.Command("press brake 1.5");
 			host.Wait(14f);
 			Assert.True(Level.sectorTimer.failed);
-			Assert.Contains("Sector time is up", Screen(host));
+			Assert.Contains("Sector time is up", Fresh.Screen(host));
 			host.Command("press throttle 2");
 			host.Wait(3f);
 			Assert.Equal(2, PlayerPrefs.GetInt("Compact_easy_3"));
-			Assert.Contains("Sector time missed", Screen(host));
+			Assert.Contains("Sector time missed", Fresh.Screen(host));
 		}
 
 		[Fact]
@@ -232,13 +224,13 @@ namespace Tests
 			Assert.Equal(4, Level.lifes);
 			host.Command("press throttle 2.5");
 			Assert.Equal(3, Level.lifes);
-			Assert.Contains("text \"3\"", Screen(host));
+			Assert.Contains("text \"3\"", Fresh.Screen(host));
 			Axles axles = Car.GetComponent<Axles>();
 			axles.frontAxle.leftWheel.onGroundDown = axles.rearAxle.leftWheel.onGroundDown = false;
 			host.Wait(3.2f);
 			Assert.True(Level.failByRamp);
 			host.Wait(2f);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Contains("Level failed", screen);
 			Assert.Contains("Two wheels off the ground too long", screen);
 		}
@@ -255,7 +247,7 @@ namespace Tests
 			host.Wait(3.2f);
 			Assert.True(Level.levelHasFinished);
 			host.Wait(3f);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Equal(3, screen.Split("texture \"star\"").Length - 1);
 			Assert.Contains("texture \"perfect\"", screen);
 			Assert.Contains("texture \"unlock_next_car\"", screen);
@@ -287,7 +279,7 @@ namespace Tests
 				host.Wait(3.1f);
 			}
 			host.Wait(4f);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Equal(3, screen.Split("texture \"star\"").Length - 1);
 			Assert.DoesNotContain("perfect", screen);
 			Assert.DoesNotContain("unlock_next_car", screen);
@@ -295,7 +287,7 @@ namespace Tests
 			host.Command("click Restart");
 			host.Wait(0.1f);
 			Assert.Equal(2, GlobalInit.GameState.LoadMission);
-			Assert.Contains("counter_3", Screen(host));
+			Assert.Contains("counter_3", Fresh.Screen(host));
 		}
 
 		[Fact]
@@ -304,7 +296,7 @@ namespace Tests
 			Host host = Play(1, easy: false);
 			host.Command("press throttle 8");
 			host.Wait(2f);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Contains("Level failed", screen);
 			Assert.Contains("No lives left", screen);
 			Assert.Equal(0, PlayerPrefs.GetInt("Compact1"));
@@ -323,12 +315,12 @@ namespace Tests
 				condition.TimeLimit = 2f;
 				Host host = Play(1);
 				host.Wait(4f);
-				string screen = Screen(host);
+				string screen = Fresh.Screen(host);
 				Assert.Contains("Level failed", screen);
 				Assert.DoesNotContain("hud_reason", screen);
 				host.Command("click Restart");
 				host.Wait(0.1f);
-				Assert.Contains("counter_3", Screen(host));
+				Assert.Contains("counter_3", Fresh.Screen(host));
 			}
 			finally
 			{
@@ -345,18 +337,18 @@ namespace Tests
 			host.Wait(1f);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(time, Time.timeSinceLevelLoad);
-			string screen = Screen(host);
+			string screen = Fresh.Screen(host);
 			Assert.Contains("text \"Continue\"", screen);
 			Assert.DoesNotContain("hud_lifes", screen);
 			host.Command("click Continue");
 			host.Wait(1f);
 			Assert.True(Time.timeSinceLevelLoad > time + 0.9f);
-			Assert.Contains("hud_lifes", Screen(host));
+			Assert.Contains("hud_lifes", Fresh.Screen(host));
 			host.Command("key Escape");
 			Assert.Equal(0f, Time.timeScale);
 			host.Command("click Restart");
 			host.Wait(0.1f);
-			Assert.Contains("counter_3", Screen(host));
+			Assert.Contains("counter_3", Fresh.Screen(host));
 			host.Command("key Escape");
 			host.Command("click Exit");
 			host.Wait(5f);

@@ -10,34 +10,28 @@ namespace UnityEngine
 		internal virtual bool KeepWaiting() { return false; }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds : YieldInstruction
 	{
 		readonly float seconds;
 		float until = -1f;
 
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 
+		internal virtual float Now { get { return Time.time; } }
+
 		internal override bool KeepWaiting()
 		{
 			if (until < 0f)
-				until = Time.time + seconds;
-			return Time.time < until;
+				until = Now + seconds;
+			return Now < until;
 		}
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
+	public sealed class WaitForSecondsRealtime : WaitForSeconds
 	{
-		readonly float seconds;
-		float until = -1f;
+		public WaitForSecondsRealtime(float seconds) : base(seconds) { }
 
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-
-		internal override bool KeepWaiting()
-		{
-			if (until < 0f)
-				until = Time.realtimeSinceStartup + seconds;
-			return Time.realtimeSinceStartup < until;
-		}
+		internal override float Now { get { return Time.realtimeSinceStartup; } }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
