@@ -103,7 +103,8 @@ namespace Example
 				return new Vector2(x, Screen.height - y);
 			var screen = new Rect(0f, 0f, Screen.width, Screen.height);
 			GUIElement element = ScreenReport.Elements().Where(e => e.name == target || e is GUIText t && t.text == target)
-				.OrderBy(e => screen.Overlaps(e.GetScreenRect())).LastOrDefault();
+				.OrderBy(e => screen.Overlaps(e.GetScreenRect())).LastOrDefault()
+				?? ScreenReport.Elements().LastOrDefault(e => e is GUITexture t && t.texture?.name == target && screen.Overlaps(e.GetScreenRect()));
 			if (element != null)
 				return element.GetScreenRect().center;
 			GUI.Control control = GUI.LastFrame.LastOrDefault(c => c.Text == target);
