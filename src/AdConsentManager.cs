@@ -45,7 +45,15 @@ public static class AdConsentManager
 	public static void Prepare( string forAdmobPublisherOrAdUnitIds, System.Action<AdConsentInfo> callback, DebugLocation debugLocation )
 	{
 		AdSdk.AdService.RequestConsent( debugLocation == DebugLocation.SimulateRequiringConsentEeaUser, () =>
-			callback( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent, AdProviderInfo.Parse( AdSdk.AdService.Providers ) ) ) );
+			callback( StoredConsent( AdProviderInfo.Parse( AdSdk.AdService.Providers ) ) ) );
+	}
+
+	/// <summary>
+	/// The consent that the ad SDK holds now, as the banner and interstitial callbacks report it.
+	/// </summary>
+	internal static AdConsentInfo StoredConsent( params AdProviderInfo[] adProvidersInfo )
+	{
+		return new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent, adProvidersInfo );
 	}
 
 	public static void SetNewAdConsent( string forAdmobPublisherOrAdUnitIds, bool userHasAgreedToPersonalizedAds, bool userIsKnownToBeUnderAgeOfConsent )

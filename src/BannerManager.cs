@@ -56,7 +56,7 @@ public static class BannerManager
 	public static void LoadAd()
 	{
 		AdSdk.AdService.LoadBanner( adUnitId, () =>
-				listener.OnAdSwitched( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent ).MayShowPersonalizedAds ),
+				listener.OnAdSwitched( AdConsentManager.StoredConsent().MayShowPersonalizedAds ),
 			error => listener.OnAdRequestFailed( (AdRequestErrorCode)error ) );
 	}
 

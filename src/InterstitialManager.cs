@@ -43,7 +43,7 @@ public static class InterstitialManager
 		AdSdk.AdService.LoadInterstitial( adUnitId, () =>
 			{
 				isReady = true;
-				listener.OnAdReadyToShow( new AdConsentInfo( AdSdk.AdService.HasConsented, AdSdk.AdService.PersonalizedConsent, AdSdk.AdService.UnderAgeOfConsent, AdSdk.AdService.LocationRequiresConsent ).MayShowPersonalizedAds );
+				listener.OnAdReadyToShow( AdConsentManager.StoredConsent().MayShowPersonalizedAds );
 			}, error => listener.OnAdRequestFailed( (AdRequestErrorCode)error ) );
 	}
 
