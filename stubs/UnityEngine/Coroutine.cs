@@ -40,16 +40,14 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly string methodName;
 		internal object waitingOn;
 		internal bool stopped;
 		internal bool finished;
 		internal int lastFrame = -1;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.methodName = methodName;
 			stack.Push(routine);
 		}
 

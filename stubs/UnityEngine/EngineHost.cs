@@ -165,7 +165,7 @@ namespace UnityEngine
 				return null;
 			}
 			if (result is IEnumerator routine)
-				return StartCoroutine(mb, routine, name);
+				return StartCoroutine(mb, routine);
 			return result;
 		}
 
@@ -182,10 +182,10 @@ namespace UnityEngine
 			}
 		}
 
-		static void AwakenAll()
+		static void AwakenAll(IEnumerable<GameObject> objects)
 		{
-			foreach (GameObject go in sceneObjects.ToArray())
-				if (!go.destroyed && go.activeInHierarchy)
+			foreach (GameObject go in objects.ToArray())
+				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
 						if (go.activeInHierarchy)
 							Awaken(c);
@@ -272,7 +272,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		// Sends a message to every live script, as the engine does for OnApplicationPause.
+		// Sends a message to every live script, as the engine does for Update and OnApplicationPause.
 		public static void Broadcast(string name, object arg = null)
 		{
 			foreach (MonoBehaviour mb in LiveScripts())
@@ -292,9 +292,9 @@ namespace UnityEngine
 
 		#region Coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine(owner, routine, methodName);
+			var co = new Coroutine(owner, routine);
 			if (owner.destroyed || !owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -425,11 +425,7 @@ namespace UnityEngine
 			if (rotation.HasValue)
 				copy.transform.rotation = rotation.Value;
 			if (!buildingScene)
-				foreach (GameObject g in Hierarchy(copy).ToArray())
-					if (g.activeInHierarchy)
-						foreach (Component c in g.components.ToArray())
-							if (g.activeInHierarchy)
-								Awaken(c);
+				AwakenAll(Hierarchy(copy));
 			return original is GameObject ? copy : (Object)map[original];
 		}
 
@@ -581,7 +577,7 @@ namespace UnityEngine
 			{
 				buildingScene = false;
 			}
-			AwakenAll();
+			AwakenAll(sceneObjects);
 			DestroyDue();
 			SceneLoaded?.Invoke(name);
 		}
@@ -601,14 +597,10 @@ namespace UnityEngine
 			while (fixedAccumulator >= FrameTime - 1e-6f && Time.timeScale > 0f)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
-				foreach (MonoBehaviour mb in LiveScripts())
-					if (Live(mb))
-						Call(mb, "FixedUpdate");
+				Broadcast("FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
-			foreach (MonoBehaviour mb in LiveScripts())
-				if (Live(mb))
-					Call(mb, "Update");
+			Broadcast("Update");
 			// Scripts added during Update start in the same frame, before a scene load at its end.
 			RunStarts();
 			RunCoroutines(false);
@@ -617,9 +609,7 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 						if (c is IEngineTick tick && !(c is Behaviour b && !b.enabled))
 							tick.Tick(Time.deltaTime);
-			foreach (MonoBehaviour mb in LiveScripts())
-				if (Live(mb))
-					Call(mb, "LateUpdate");
+			Broadcast("LateUpdate");
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in LiveScripts())
 				if (Live(mb) && HasMessage(mb, "OnGUI"))
