@@ -73,7 +73,7 @@ namespace Example
 					break;
 				case "prefs":
 					foreach (var pair in PlayerPrefs.All)
-						EngineHost.Print(pair.Key + " = " + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+						EngineHost.Print(pair.Key + " = " + pair.Value.ToString(CultureInfo.InvariantCulture));
 					break;
 				case "inspect":
 					Inspect(rest);

@@ -87,10 +87,6 @@ namespace UnityEngine
 					return Axis(KeyCode.RightArrow, KeyCode.D) - Axis(KeyCode.LeftArrow, KeyCode.A);
 				case "Vertical":
 					return Axis(KeyCode.UpArrow, KeyCode.W) - Axis(KeyCode.DownArrow, KeyCode.S);
-				case "Jump":
-					return Axis(KeyCode.Space, KeyCode.Space);
-				case "Fire1":
-					return Axis(KeyCode.LeftControl, KeyCode.Mouse0);
 			}
 			return 0f;
 		}
@@ -194,31 +190,24 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values;
+		static Dictionary<string, int> values;
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
 
-		static Dictionary<string, object> Values
+		// A line a key: the escaped key, a tab and the value.
+		static Dictionary<string, int> Values
 		{
 			get
 			{
 				if (values == null)
 				{
-					values = new Dictionary<string, object>();
+					values = new Dictionary<string, int>();
 					if (File.Exists(FilePath))
 						foreach (string line in File.ReadAllLines(FilePath))
 						{
 							string[] parts = line.Split('\t');
-							if (parts.Length < 3)
-								continue;
-							string text = Uri.UnescapeDataString(parts[2]);
-							string key = Uri.UnescapeDataString(parts[1]);
-							if (parts[0] == "i")
-								values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-							else if (parts[0] == "f")
-								values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-							else
-								values[key] = text;
+							if (parts.Length == 2)
+								values[Uri.UnescapeDataString(parts[0])] = int.Parse(parts[1], CultureInfo.InvariantCulture);
 						}
 				}
 				return values;
@@ -228,25 +217,21 @@ namespace UnityEngine
 		// Forgets the cached values; the next read loads the file again, as a new start would.
 		public static void Reload() { values = null; }
 
-		public static IEnumerable<KeyValuePair<string, object>> All { get { return Values.OrderBy(p => p.Key, StringComparer.Ordinal); } }
+		public static IEnumerable<KeyValuePair<string, int>> All { get { return Values.OrderBy(p => p.Key, StringComparer.Ordinal); } }
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(FilePath, Values.Select(p =>
-				(p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(p.Key) + "\t" +
-				Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
+			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value.ToString(CultureInfo.InvariantCulture)));
 		}
 
-		static void Set(string key, object value)
+		public static void SetInt(string key, int value)
 		{
 			Values[key] = value;
 			Save();
 		}
 
-		public static void SetInt(string key, int value) { Set(key, value); }
-
-		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out int value) ? value : defaultValue; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
@@ -263,12 +248,9 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get; set; } = true;
 
-		public static event Action<string, LogType> Logged;
-
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			Logged?.Invoke(text, type);
 			EngineHost.Print((type == LogType.Log ? "[log] " : type == LogType.Warning ? "[warning] " : "[error] ") + text);
 		}
 
