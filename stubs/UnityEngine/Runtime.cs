@@ -194,7 +194,7 @@ namespace UnityEngine
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
 
-		// A line a key: the escaped key, a tab and the value.
+		// A line a key: "i" (the one kind of value the game stores, an int), the escaped key and the value, tab-separated.
 		static Dictionary<string, int> Values
 		{
 			get
@@ -206,8 +206,8 @@ namespace UnityEngine
 						foreach (string line in File.ReadAllLines(FilePath))
 						{
 							string[] parts = line.Split('\t');
-							if (parts.Length == 2)
-								values[Uri.UnescapeDataString(parts[0])] = int.Parse(parts[1], CultureInfo.InvariantCulture);
+							if (parts.Length == 3 && parts[0] == "i")
+								values[Uri.UnescapeDataString(parts[1])] = int.Parse(parts[2], CultureInfo.InvariantCulture);
 						}
 				}
 				return values;
@@ -222,7 +222,7 @@ namespace UnityEngine
 		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value.ToString(CultureInfo.InvariantCulture)));
+			File.WriteAllLines(FilePath, Values.Select(p => "i\t" + Uri.EscapeDataString(p.Key) + "\t" + p.Value.ToString(CultureInfo.InvariantCulture)));
 		}
 
 		public static void SetInt(string key, int value)
