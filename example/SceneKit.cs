@@ -1,6 +1,8 @@
 // Helpers that the scene builders share: blank placeholder art registered with Resources, and
 // objects with the screen elements the scripts read.
 using UnityEngine;
+using Side = MenuTextButton.ShwubbleProps.Side;
+using Anchor = HudElement.PositionProp.Anchor;
 
 namespace Example
 {
@@ -18,9 +20,9 @@ namespace Example
 				Resources.Register(path, Material(System.IO.Path.GetFileName(path)));
 		}
 
-		public static Texture2D Blank(string name)
+		public static Texture2D Blank(string name, int width = 2, int height = 2)
 		{
-			var tex = new Texture2D(2, 2);
+			var tex = new Texture2D(width, height);
 			tex.name = name;
 			return tex;
 		}
@@ -59,6 +61,36 @@ namespace Example
 			t.pixelInset = new Rect(-w / 2f, -h / 2f, w, h);
 			t.transform.localScale = Vector3.zero;
 			return t;
+		}
+
+		public static MeshRenderer Mesh(string name, Transform parent, Vector3 at, string material)
+		{
+			MeshRenderer mesh = Object(name, parent, at).AddComponent<MeshRenderer>();
+			mesh.material = Material(material);
+			return mesh;
+		}
+
+		// A caption that flies in from a side; further captions are its alternatives (switch values).
+		public static MenuTextButton Button(string name, float x, float y, Side side, params string[] captions)
+		{
+			MenuTextButton b = Text(name, captions[0], x, y).gameObject.AddComponent<MenuTextButton>();
+			b.caption = new MenuTextButton.CaptionProps { alts = System.Array.ConvertAll(captions, c => new MenuTextButton.CaptionProps.Alts { English = c, German = "", French = "", Russian = "" }) };
+			b.Position = new MenuTextButton.PositionProp { x = x, y = y };
+			b.fonts = new MenuTextButton.FontProps { FontLD = Font, FontMD = Font, FontHD = Font };
+			b.shwubbleParameter = new MenuTextButton.ShwubbleProps { fromToSide = side, DriveSpeed = 4f, DistanceInPercent = 1f };
+			return b;
+		}
+
+		// A texture of w by h pixels that slides in from outsideFactor away, with a caption when text is set.
+		public static HudElement Hud(string name, float x, float y, float w, float h, Anchor anchor, float outside, bool text)
+		{
+			GUITexture t = Texture(name, x, y, w, h);
+			HudElement e = t.gameObject.AddComponent<HudElement>();
+			e.texture = new HudElement.TextureProp { mode = HudElement.TextureProp.Modes.UseCustomSizes, LD = (Texture2D)t.texture, HD = (Texture2D)t.texture, CustomLdSizeInPx = new Vector2(w, h), CustomHdSizeInPx = new Vector2(w, h) * 2.15f };
+			e.position = new HudElement.PositionProp { anchor = anchor, x = x, y = y, outsideFactor = outside, blendMode = outside > 0f ? HudElement.PositionProp.BlendMode.DefaultOutside : HudElement.PositionProp.BlendMode.None };
+			e.enableAttachedText = text;
+			e.attachedText = new HudElement.AttachedProp { anchor = TextAnchor.MiddleCenter, FontLD = Font, FontHD = Font };
+			return e;
 		}
 
 		public static AudioSource Audio(GameObject on, string clip, float length = 1f)

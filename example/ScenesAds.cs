@@ -22,7 +22,7 @@ namespace Example
 			Object("interstitial").AddComponent<_InterstitialAd>();
 		}
 
-		static partial void FirstSceneAds()
+		static void FirstSceneAds()
 		{
 			Object("interstitial").AddComponent<_InterstitialAd>().DoNotDestroy = true;
 		}

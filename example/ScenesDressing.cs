@@ -25,8 +25,7 @@ namespace Example
 					Transform zone = group.transform.Find("parking_zone_" + id);
 					if (zone == null)
 						continue;
-					GameObject hint = Scenes.Object("hint_" + id, group.transform, zone.localPosition + Vector3.up * 3f);
-					hint.AddComponent<MeshRenderer>().material = Scenes.Material("hint");
+					GameObject hint = Scenes.Mesh("hint_" + id, group.transform, zone.localPosition + Vector3.up * 3f, "hint").gameObject;
 					var point = hint.AddComponent<HintPointController>();
 					point.showOnID = point.destoryOnIdCleared = id;
 				}
@@ -53,13 +52,6 @@ namespace Example
 			}
 		}
 
-		static MeshRenderer Mesh(string name, Transform parent, Vector3 at, string material)
-		{
-			MeshRenderer mesh = Scenes.Object(name, parent, at).AddComponent<MeshRenderer>();
-			mesh.material = Scenes.Material(material);
-			return mesh;
-		}
-
 		// A car parked beside the road that drives on its own controller, made static at low quality.
 		static void Npc()
 		{
@@ -67,7 +59,7 @@ namespace Example
 			npc.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			npc.AddComponent<NpcCarController>();
 			var control = npc.AddComponent<NpcController>();
-			MeshRenderer body = Mesh("npc_body", npc.transform, Vector3.zero, "npc");
+			MeshRenderer body = Scenes.Mesh("npc_body", npc.transform, Vector3.zero, "npc");
 			control.ApplyMats = new[] { body };
 			control.BecomeStatic = new[] { body.gameObject };
 		}
@@ -77,12 +69,12 @@ namespace Example
 			GameObject car = Scenes.Object("npc_parked", null, new Vector3(6f, 0f, 24f));
 			car.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
 			var npc = car.AddComponent<NpcStaticController>();
-			Mesh("Body", car.transform, Vector3.zero, "npc_body");
+			Scenes.Mesh("Body", car.transform, Vector3.zero, "npc_body");
 			npc.BodyMatLow = Scenes.Material("npc_body_lo");
 			npc.BodyMatMedium = Scenes.Material("npc_body_md");
 			npc.BodyMatHigh = Scenes.Material("npc_body_hi");
 			npc.HighColor = Scenes.Blank("npc_red");
-			GameObject Wheel(string name, float x, float z) { return Mesh(name, car.transform, new Vector3(x, 0.3f, z), "npc_wheel").gameObject; }
+			GameObject Wheel(string name, float x, float z) { return Scenes.Mesh(name, car.transform, new Vector3(x, 0.3f, z), "npc_wheel").gameObject; }
 			npc.wheels = new NpcStaticController.mWheels
 			{
 				RndFwdRotation = true,
@@ -104,7 +96,7 @@ namespace Example
 			Transform shell = car.Find("Body");
 			wsCarGlow[] Glow(string name, float x, float y)
 			{
-				GameObject go = Mesh(name, shell, new Vector3(x, y, -2.1f), name).gameObject;
+				GameObject go = Scenes.Mesh(name, shell, new Vector3(x, y, -2.1f), name).gameObject;
 				go.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 				var glow = go.AddComponent<wsCarGlow>();
 				glow.handleAs = wsCarGlow.HandlingType.Instance;

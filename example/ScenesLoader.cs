@@ -16,19 +16,12 @@ namespace Example
 			loading.FontLD = loading.FontMD = loading.FontHD = Font;
 			loading.caption = new LoadingController.Caption { English = "Loading", German = "Lade", French = "Chargement", Russian = "Загрузка" };
 			Object("indicator").AddComponent<RectTransform>().gameObject.AddComponent<LoadIndicator>();
+			// What the game's first scene keeps across scenes (the interstitial, the more-games check).
 			if (first)
-				FirstScene();
+			{
+				FirstSceneAds();
+				FirstSceneServers();
+			}
 		}
-
-		// What the game's first scene keeps across scenes (the interstitial, the more-games check).
-		static void FirstScene()
-		{
-			FirstSceneAds();
-			FirstSceneServers();
-		}
-
-		static partial void FirstSceneAds();
-
-		static partial void FirstSceneServers();
 	}
 }

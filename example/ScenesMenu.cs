@@ -121,29 +121,6 @@ namespace Example
 			MenuServers(menu);
 		}
 
-		// A caption that flies in from a side; further captions are its alternatives (switch values).
-		static MenuTextButton Button(string name, float x, float y, Side side, params string[] captions)
-		{
-			MenuTextButton b = Text(name, captions[0], x, y).gameObject.AddComponent<MenuTextButton>();
-			b.caption = new MenuTextButton.CaptionProps { alts = System.Array.ConvertAll(captions, c => new MenuTextButton.CaptionProps.Alts { English = c, German = "", French = "", Russian = "" }) };
-			b.Position = new MenuTextButton.PositionProp { x = x, y = y };
-			b.fonts = new MenuTextButton.FontProps { FontLD = Font, FontMD = Font, FontHD = Font };
-			b.shwubbleParameter = new MenuTextButton.ShwubbleProps { fromToSide = side, DriveSpeed = 4f, DistanceInPercent = 1f };
-			return b;
-		}
-
-		// A texture of w by h pixels that slides in from outsideFactor away, with a caption when text is set.
-		static HudElement Hud(string name, float x, float y, float w, float h, Anchor anchor, float outside, bool text)
-		{
-			GUITexture t = Texture(name, x, y, w, h);
-			HudElement e = t.gameObject.AddComponent<HudElement>();
-			e.texture = new HudElement.TextureProp { mode = HudElement.TextureProp.Modes.UseCustomSizes, LD = (Texture2D)t.texture, HD = (Texture2D)t.texture, CustomLdSizeInPx = new Vector2(w, h), CustomHdSizeInPx = new Vector2(w, h) * 2.15f };
-			e.position = new HudElement.PositionProp { anchor = anchor, x = x, y = y, outsideFactor = outside, blendMode = outside > 0f ? HudElement.PositionProp.BlendMode.DefaultOutside : HudElement.PositionProp.BlendMode.None };
-			e.enableAttachedText = text;
-			e.attachedText = new HudElement.AttachedProp { anchor = TextAnchor.MiddleCenter, FontLD = Font, FontHD = Font };
-			return e;
-		}
-
 		// A size button of the control-size page: its texture and the step shown on it.
 		static SetupControlSizes.EmulatedUiButton SizeButton(string name, float y)
 		{

@@ -77,15 +77,15 @@ namespace Example
 			logo.TypeB.gameObject.AddComponent<UiShwubble>().TravelDuration = 0.8f;
 
 			HudTexButton badge = Texture("badge", 0.08f, 0.9f, 48, 48, 5).gameObject.AddComponent<HudTexButton>();
-			badge.texture = new HudTexButton.TextureProp { LD = Icon("badge_LD", 48), HD = Icon("badge_HD", 96) };
+			badge.texture = new HudTexButton.TextureProp { LD = Blank("badge_LD", 48, 48), HD = Blank("badge_HD", 96, 96) };
 			badge.position = new HudTexButton.PositionProp { x = 0.08f, y = 0.9f, zOrder = 5 };
 			badge.MirrorAblility = true;
 
 			GameObject debug = Object("debug");
 			debug.AddComponent<ShowRealFPS>();
 			RotGuiTest spinner = debug.AddComponent<RotGuiTest>();
-			spinner.ProgressIconLD = Icon("progress_LD", 64);
-			spinner.ProgressIconHD = Icon("progress_HD", 128);
+			spinner.ProgressIconLD = Blank("progress_LD", 64, 64);
+			spinner.ProgressIconHD = Blank("progress_HD", 128, 128);
 			ShowAllCollider gizmos = debug.AddComponent<ShowAllCollider>();
 			gizmos.showBoxCollider = true;
 			gizmos.BoxColliderColor = Color.green;
@@ -100,11 +100,6 @@ namespace Example
 			caret.AddComponent<RectTransform>();
 			caret.AddComponent<Image>();
 			caret.AddComponent<TextCaret>();
-		}
-
-		static Texture2D Icon(string name, int size)
-		{
-			return new Texture2D(size, size) { name = name };
 		}
 
 		static Text Label(string name, Transform parent, string text)

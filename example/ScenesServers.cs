@@ -15,7 +15,7 @@ namespace Example
 			BrGlobals.RATE_GAME_URL = Settings.Get("rate-page");
 		}
 
-		static partial void FirstSceneServers()
+		static void FirstSceneServers()
 		{
 			Object("_moregamechecker").AddComponent<MoreGameChecker>();
 		}
@@ -30,8 +30,7 @@ namespace Example
 			GameObject moreGames = Object("_moregames");
 			moreGames.AddComponent<MoreGameLoader>();
 			moreGames.AddComponent<MoreGameObserver>().moreButtons = new[] { more };
-			if (menu.mainMenu.AdSet == null)
-				menu.mainMenu.AdSet = Texture("AdSet", 0.98f, 0.8f, 0f, 0f);
+			menu.mainMenu.AdSet = Texture("AdSet", 0.98f, 0.8f, 0f, 0f);
 			wsSuperAd ad = Object("_housead").AddComponent<wsSuperAd>();
 			ad.ReferenceField = menu.mainMenu.AdSet;
 			ad.ca = Settings.Get("housead");

@@ -21,13 +21,6 @@ namespace Example
 		public static readonly float[] DriveThru = { 10f, 20f, 30f }, Barriers = { 60f, 62f, 110f };
 		public const float Obstacle = 50f;
 
-		static Texture2D Art(string name, int w, int h)
-		{
-			var tex = new Texture2D(w, h);
-			tex.name = name;
-			return tex;
-		}
-
 		static AudioSource Sound(string name, Transform parent = null, bool loop = false)
 		{
 			GameObject go = Scenes.Object(name, parent);
@@ -40,30 +33,22 @@ namespace Example
 
 		static MenuTextButton Caption(string name, string text, float x, float y, int z, MenuTextButton.ShwubbleProps.Side side = MenuTextButton.ShwubbleProps.Side.Left)
 		{
-			var button = Scenes.Text(name, text, x, y, z).gameObject.AddComponent<MenuTextButton>();
-			button.caption = new MenuTextButton.CaptionProps { alts = new[] { new MenuTextButton.CaptionProps.Alts { English = text, German = "", French = "", Russian = "" } } };
-			button.Position = new MenuTextButton.PositionProp { x = x, y = y, zOrder = z };
-			button.fonts = new MenuTextButton.FontProps { FontLD = Scenes.Font, FontMD = Scenes.Font, FontHD = Scenes.Font };
-			button.shwubbleParameter = new MenuTextButton.ShwubbleProps { fromToSide = side, DriveSpeed = 4f, DistanceInPercent = 1f };
+			MenuTextButton button = Scenes.Button(name, x, y, side, text);
+			button.Position.zOrder = z;
 			return button;
 		}
 
 		static HudElement Hud(string name, float x, float y, HudElement.PositionProp.Anchor anchor, bool outside, float w, float h)
 		{
-			GUITexture tex = Scenes.Texture(name, x, y, w, h, 1f);
-			var hud = tex.gameObject.AddComponent<HudElement>();
-			hud.texture = new HudElement.TextureProp { mode = HudElement.TextureProp.Modes.UseCustomSizes, LD = (Texture2D)tex.texture, HD = (Texture2D)tex.texture, CustomLdSizeInPx = new Vector2(w, h), CustomHdSizeInPx = new Vector2(w, h) * 2.15f };
-			hud.position = new HudElement.PositionProp { anchor = anchor, x = x, y = y, blendMode = outside ? HudElement.PositionProp.BlendMode.DefaultOutside : HudElement.PositionProp.BlendMode.None, outsideFactor = 1f };
-			hud.enableAttachedText = true;
-			hud.attachedText = new HudElement.AttachedProp { anchor = TextAnchor.MiddleCenter, FontLD = Scenes.Font, FontHD = Scenes.Font };
+			HudElement hud = Scenes.Hud(name, x, y, w, h, anchor, 1f, true);
+			hud.position.blendMode = outside ? HudElement.PositionProp.BlendMode.DefaultOutside : HudElement.PositionProp.BlendMode.None;
 			return hud;
 		}
 
 		static GameObject Decal(Transform zone)
 		{
 			zone.gameObject.AddComponent<MeshRenderer>().material = Scenes.Material("zone");
-			GameObject decal = Scenes.Object("decal", zone);
-			decal.AddComponent<MeshRenderer>().material = Scenes.Material("decal");
+			GameObject decal = Scenes.Mesh("decal", zone, Vector3.zero, "decal").gameObject;
 			decal.AddComponent<Animation>().clip = AnimationClip.Create("decal_clear", 1f);
 			return decal;
 		}
@@ -193,10 +178,10 @@ namespace Example
 		static RankControl Rank()
 		{
 			RankControl rank = Scenes.Object("rank").AddComponent<RankControl>();
-			Texture2D star = Art("star", 128, 128), perfect = Art("perfect", 256, 128), unlock = Art("unlock_next_car", 512, 128);
+			Texture2D star = Scenes.Blank("star", 128, 128), perfect = Scenes.Blank("perfect", 256, 128), unlock = Scenes.Blank("unlock_next_car", 512, 128);
 			rank.StarLD = rank.StarHD = star;
 			rank.PerfectLD = rank.PerfectHD = perfect;
-			rank.PerfectFx = Art("perfect_fx", 64, 64);
+			rank.PerfectFx = Scenes.Blank("perfect_fx", 64, 64);
 			rank.UnlockCarLD = rank.UnlockCarHD = unlock;
 			GUITexture Part(string name, float x, float y, params string[] clips)
 			{
@@ -268,11 +253,9 @@ namespace Example
 
 				GameObject Light(string name)
 				{
-					GameObject go = Scenes.Object(name, shell);
-					MeshRenderer bulb = go.AddComponent<MeshRenderer>();
-					bulb.material = Scenes.Material(name);
+					MeshRenderer bulb = Scenes.Mesh(name, shell, Vector3.zero, name);
 					bulb.enabled = false;
-					return go;
+					return bulb.gameObject;
 				}
 				var none = new wsCarGlow[0];
 				behavior.lightFx = new CarBehavior.LightFx { brakeLights = Light("brake_lights"), reverseLights = Light("reverse_lights"), blinkerLeft = Light("blinker_left"), blinkerRight = Light("blinker_right"), brakeGlow = none, reverseGlow = none, blinkerLeftGlow = none, blinkerRightGlow = none };
