@@ -68,19 +68,12 @@ namespace Tests
 			Assert.Equal(new[] { "[ad] banner hidden", "[ad] banner shown", "[ad] banner paused", "[ad] banner resumed", "[ad] banner loaded" }, Next(host).Where(l => l.StartsWith("[ad] banner")));
 			banner.MyAdUnit = "";
 			Screen.orientation = ScreenOrientation.Portrait;
-			try
-			{
-				host.Wait(0.6f);
-				Assert.Equal(new[] { "[log] Screen orientation changed, reinitializing dynamic banner..", "[ad] banner prepared: SMART_BANNER, gravity -81", "[ad] banner shown", "[ad] banner failed: InvalidRequestOrAdUnitId", "[log] Retrying to load banner ad in 60 sec.." }, Next(host));
-				host.Wait(59f);
-				Assert.Empty(Next(host));
-				host.Wait(1f);
-				Assert.Equal(new[] { "[log] Retrying to load banner ad now." }, Next(host));
-			}
-			finally
-			{
-				Screen.orientation = ScreenOrientation.LandscapeLeft;
-			}
+			host.Wait(0.6f);
+			Assert.Equal(new[] { "[log] Screen orientation changed, reinitializing dynamic banner..", "[ad] banner prepared: SMART_BANNER, gravity -81", "[ad] banner shown", "[ad] banner failed: InvalidRequestOrAdUnitId", "[log] Retrying to load banner ad in 60 sec.." }, Next(host));
+			host.Wait(59f);
+			Assert.Empty(Next(host));
+			host.Wait(1f);
+			Assert.Equal(new[] { "[log] Retrying to load banner ad now." }, Next(host));
 		}
 
 		[Fact]

@@ -10,14 +10,11 @@ namespace Tests
 		// A mission of a car's world at a quality, started as the loader leaves it; after the countdown unless told.
 		static Host Play(int mission = 1, int quality = 2, int car = 1, string data = null, SystemLanguage language = SystemLanguage.English, bool countdown = true, System.Action setup = null)
 		{
-			Fresh.ClearStatics();
-			var host = new Host(1280, 720, language, data ?? Fresh.NewDataFolder());
-			GlobalInit.GameState.LoadCar = car;
-			GlobalInit.GameState.LoadMission = mission;
-			GlobalInit.GameState.LoadAsEasy = 1;
-			GlobalInit.Setting.Quality = quality;
-			setup?.Invoke();
-			host.Start("world_" + Scenes.Cars[car - 1]);
+			Host host = Fresh.World(car, mission, true, () =>
+			{
+				GlobalInit.Setting.Quality = quality;
+				setup?.Invoke();
+			}, data, language);
 			host.Wait(countdown ? 3.2f : 0.1f);
 			return host;
 		}

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Example;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,12 +40,24 @@ namespace Tests
 		}
 
 		// A host on a new data folder, or on the given one for a restart.
-		public static Host Start(string scene = null, string data = null, int width = 1280, int height = 720)
+		public static Host Start(string scene = null, string data = null, int width = 1280, int height = 720, SystemLanguage language = SystemLanguage.English)
 		{
-			var host = new Host(width, height, UnityEngine.SystemLanguage.English, data ?? NewDataFolder());
+			var host = new Host(width, height, language, data ?? NewDataFolder());
 			ClearStatics();
 			if (scene != null)
 				host.Start(scene);
+			return host;
+		}
+
+		// A mission of a car's world started as the loader leaves it, after setup has set what else it needs.
+		public static Host World(int car, int mission, bool easy, Action setup, string data = null, SystemLanguage language = SystemLanguage.English)
+		{
+			Host host = Start(null, data, language: language);
+			GlobalInit.GameState.LoadCar = car;
+			GlobalInit.GameState.LoadMission = mission;
+			GlobalInit.GameState.LoadAsEasy = easy ? 1 : 0;
+			setup?.Invoke();
+			host.Start("world_" + Scenes.Cars[car - 1]);
 			return host;
 		}
 

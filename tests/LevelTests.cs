@@ -10,13 +10,11 @@ namespace Tests
 		// A mission started as the loader leaves it, with the sound on; after the countdown unless told.
 		static Host Play(int mission, bool easy = true, System.Action setup = null, bool countdown = true, int car = 1)
 		{
-			Host host = Fresh.Start();
-			GlobalInit.GameState.LoadCar = car;
-			GlobalInit.GameState.LoadMission = mission;
-			GlobalInit.GameState.LoadAsEasy = easy ? 1 : 0;
-			GlobalInit.Setting.Sound = 1;
-			setup?.Invoke();
-			host.Start("world_" + Scenes.Cars[car - 1]);
+			Host host = Fresh.World(car, mission, easy, () =>
+			{
+				GlobalInit.Setting.Sound = 1;
+				setup?.Invoke();
+			});
 			if (countdown)
 				host.Wait(3.2f);
 			return host;
