@@ -49,6 +49,21 @@ namespace Tests
 			return host;
 		}
 
+		// A start from scene that has seen the quality notice, with the given stored values, waited until the
+		// main menu has flown in.
+		public static Host Menu(string data = null, string scene = "mainmenu", params (string key, int value)[] prefs)
+		{
+			Host host = Start(null, data);
+			PlayerPrefs.SetInt("YouKnowAboutQuality", 1);
+			foreach (var pref in prefs)
+				PlayerPrefs.SetInt(pref.key, pref.value);
+			host.Start(scene);
+			for (int i = 0; i < 100 && EngineHost.LoadedScene != "mainmenu"; i++)
+				host.Wait(0.1f);
+			host.Wait(1.5f);
+			return host;
+		}
+
 		// A mission of a car's world started as the loader leaves it, after setup has set what else it needs.
 		public static Host World(int car, int mission, bool easy, Action setup, string data = null, SystemLanguage language = SystemLanguage.English)
 		{

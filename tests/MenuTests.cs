@@ -7,19 +7,6 @@ namespace Tests
 {
 	public class MenuTests
 	{
-		// A start that has seen the quality notice, with the given stored values, waited until the main
-		// menu has flown in.
-		static Host Menu(string data = null, params (string key, int value)[] prefs)
-		{
-			Host host = Fresh.Start(null, data);
-			PlayerPrefs.SetInt("YouKnowAboutQuality", 1);
-			foreach (var pref in prefs)
-				PlayerPrefs.SetInt(pref.key, pref.value);
-			host.Start("mainmenu");
-			host.Wait(1.5f);
-			return host;
-		}
-
 		static void Open(Host host, string button, float wait = 1.3f)
 		{
 			host.Command("click " + button);
@@ -55,7 +42,7 @@ namespace Tests
 			host.Wait(1.3f);
 			Assert.True(OnScreen("start") && OnScreen("exit"));
 
-			Menu(data);
+			Fresh.Menu(data);
 			Assert.Null(GameObject.Find("notice_quality(Clone)"));
 			Assert.True(OnScreen("start"));
 		}
@@ -63,7 +50,7 @@ namespace Tests
 		[Fact]
 		public void StartAndOptionsOpenTheirPagesAndEscapeComesBack()
 		{
-			Host host = Menu();
+			Host host = Fresh.Menu();
 			Open(host, "start");
 			Assert.True(OnScreen("car_name") && OnScreen("car_start"));
 			Assert.False(OnScreen("start"));
@@ -81,7 +68,7 @@ namespace Tests
 		[InlineData("key Escape")]
 		public void ExitOrEscapeQuits(string command)
 		{
-			Host host = Menu();
+			Host host = Fresh.Menu();
 			host.Command(command);
 			Assert.True(host.Quit);
 			Assert.Contains("[quit]", host.Log);
@@ -91,7 +78,7 @@ namespace Tests
 		public void OptionsSwitchAndAreKeptAcrossARestart()
 		{
 			string data = Fresh.NewDataFolder();
-			Host host = Menu(data);
+			Host host = Fresh.Menu(data);
 			Open(host, "options");
 			AudioSource music = GameObject.Find("camera").GetComponent<AudioSource>();
 			Assert.False(music.isPlaying);
@@ -108,7 +95,7 @@ namespace Tests
 			string[] expected = { "On", "Off", "Low", "Wheel", "On", "On" };
 			Assert.Equal(expected, names.Select(Caption));
 
-			Open(Menu(data), "options");
+			Open(Fresh.Menu(data), "options");
 			Assert.Equal(expected, names.Select(Caption));
 			Assert.Equal(new[] { 1, 0, 0, 0, 1, 1 }, new[] { GlobalInit.Setting.Sound, GlobalInit.Setting.Music, GlobalInit.Setting.Quality, GlobalInit.Setting.InputHud, GlobalInit.Setting.MirrorHud, GlobalInit.Setting.AutoReverse });
 		}
@@ -118,7 +105,7 @@ namespace Tests
 		[InlineData(0)]
 		public void AChangedQualityReloadsOnlyWithSysMem(int sysMem)
 		{
-			Host host = Menu(null, ("sysValidMem", sysMem));
+			Host host = Fresh.Menu(null, "mainmenu", ("sysValidMem", sysMem));
 			Open(host, "options");
 			host.Command("click quality_switch");
 			host.Command("click options_back");
@@ -135,7 +122,7 @@ namespace Tests
 		public void ControlSizesStepByTheThirdsOfTheirButtons()
 		{
 			string data = Fresh.NewDataFolder();
-			Host host = Menu(data);
+			Host host = Fresh.Menu(data);
 			Open(host, "options");
 			Open(host, "control_sizes", 0.6f);
 			GUITexture gas = GameObject.Find("gas").GetComponent<GUITexture>();
@@ -152,7 +139,7 @@ namespace Tests
 			Open(host, "sizes_back");
 			Assert.True(OnScreen("sound") && !OnScreen("button_size"));
 
-			Menu(data);
+			Fresh.Menu(data);
 			Assert.Equal("-2", Caption("button_size_value"));
 			Assert.Equal("+1", Caption("wheel_size_value"));
 		}
@@ -160,7 +147,7 @@ namespace Tests
 		[Fact]
 		public void CreditsShowAndBackReturnsToTheMenu()
 		{
-			Host host = Menu();
+			Host host = Fresh.Menu();
 			Open(host, "credits", 1f);
 			Assert.True(new[] { "credits_title", "credits_made_by", "credits_team", "credits_back" }.All(OnScreen));
 			Assert.False(OnScreen("start") || OnScreen("logo_a"));
@@ -171,7 +158,7 @@ namespace Tests
 		[Fact]
 		public void CarsWrapAndUnlockByTheStarsOfTheCarBefore()
 		{
-			Host host = Menu(null, ("Compact1", 3), ("Compact2", 3), ("Compact3", 3), ("Compact4", 3), ("Elegant_easy_1", 2));
+			Host host = Fresh.Menu(null, "mainmenu", ("Compact1", 3), ("Compact2", 3), ("Compact3", 3), ("Compact4", 3), ("Elegant_easy_1", 2));
 			Open(host, "start");
 			string Car()
 			{
@@ -193,7 +180,7 @@ namespace Tests
 		[Fact]
 		public void MissionsShowTheirMedalsAndStartTheLoader()
 		{
-			Host host = Menu(null, ("Compact_easy_1", 1), ("Compact_easy_8", 4), ("Compact3", 3));
+			Host host = Fresh.Menu(null, "mainmenu", ("Compact_easy_1", 1), ("Compact_easy_8", 4), ("Compact3", 3));
 			Open(host, "start");
 			Open(host, "car_start");
 			Assert.Equal("4/36 3/54", Caption("easy_stars_attachedText") + " " + Caption("normal_stars_attachedText"));

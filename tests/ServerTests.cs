@@ -34,18 +34,6 @@ namespace Tests
 				new ImageWriter().WriteJpg(pixels, width, height, ColorComponents.RedGreenBlue, stream, 100);
 		}
 
-		// The main menu flown in, on a start that has seen the quality notice.
-		static Host Menu(string data, string scene = "mainmenu")
-		{
-			Host host = Fresh.Start(null, data);
-			PlayerPrefs.SetInt("YouKnowAboutQuality", 1);
-			host.Start(scene);
-			for (int i = 0; i < 100 && EngineHost.LoadedScene != "mainmenu"; i++)
-				host.Wait(0.1f);
-			host.Wait(1.5f);
-			return host;
-		}
-
 		void ServeAd()
 		{
 			Settings.Set("housead", Url("ad.txt"));
@@ -73,13 +61,13 @@ namespace Tests
 			Serve("moregame.json", "[{\"name\":\"Other game\"}]");
 			Serve("moregame.md5", "1");
 			string data = Fresh.NewDataFolder();
-			Host host = Menu(data, "loader_aml");
+			Host host = Fresh.Menu(data, "loader_aml");
 			Assert.Equal("Other game", MoreGameLoader.GameList[0]["name"]);
 			host.Command("click more");
 			host.Wait(0.1f);
 			Assert.Contains("[open] http://127.0.0.1/more", host.Log);
 			Assert.Null(GameObject.Find("more"));
-			Menu(data, "loader_aml");
+			Fresh.Menu(data, "loader_aml");
 			Assert.NotNull(MoreGameLoader.GameList);
 			Assert.Null(GameObject.Find("more"));
 		}
@@ -89,12 +77,12 @@ namespace Tests
 		{
 			Settings.Set("rate-page", "http://127.0.0.1/rate");
 			string data = Fresh.NewDataFolder();
-			Host host = Menu(data);
+			Host host = Fresh.Menu(data);
 			host.Command("click rate");
 			host.Wait(0.1f);
 			Assert.Contains("[open] http://127.0.0.1/rate", host.Log);
 			Assert.Null(GameObject.Find("rate"));
-			Menu(data);
+			Fresh.Menu(data);
 			Assert.Null(GameObject.Find("rate"));
 		}
 
@@ -131,7 +119,7 @@ namespace Tests
 		[Fact]
 		public void ControlSizesBackAndEveryLevelStateSendOneRequestEachAndNoAddressSendsNone()
 		{
-			Host host = Menu(null);
+			Host host = Fresh.Menu();
 			void ControlSizes()
 			{
 				foreach (string button in new[] { "options", "control_sizes", "sizes_back" })
@@ -174,7 +162,7 @@ namespace Tests
 				}
 			}
 			Settings.Set("stats", stats);
-			host = Menu(null);
+			host = Fresh.Menu();
 			ControlSizes();
 			Sent(-1);
 
