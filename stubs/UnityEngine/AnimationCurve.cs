@@ -1,27 +1,18 @@
-// Stand-in for the Unity engine: Keyframe and AnimationCurve (Hermite-interpolated curve).
+// Stand-in for the Unity engine: Keyframe and AnimationCurve (flat tangents: smooth steps between the keys).
 using System;
 
 namespace UnityEngine
 {
 	public struct Keyframe
 	{
-		private float m_Time;
-		private float m_Value;
-		private float m_InTangent;
-		private float m_OutTangent;
+		public float time;
+		public float value;
 
 		public Keyframe(float time, float value)
 		{
-			m_Time = time;
-			m_Value = value;
-			m_InTangent = 0f;
-			m_OutTangent = 0f;
+			this.time = time;
+			this.value = value;
 		}
-
-		public float time { get { return m_Time; } set { m_Time = value; } }
-		public float value { get { return m_Value; } set { m_Value = value; } }
-		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
 	}
 
 	[Serializable]
@@ -31,19 +22,8 @@ namespace UnityEngine
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			SetKeys(keys);
-		}
-
-		private void SetKeys(Keyframe[] keys)
-		{
-			if (keys == null)
-			{
-				m_Keys = new Keyframe[0];
-				return;
-			}
-			Keyframe[] copy = (Keyframe[])keys.Clone();
-			Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-			m_Keys = copy;
+			m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time)
@@ -73,18 +53,10 @@ namespace UnityEngine
 			{
 				return k1.value;
 			}
-			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-			{
-				return k0.value;
-			}
+			// Hermite with both tangents flat.
 			float s = (time - k0.time) / dt;
-			float s2 = s * s;
-			float s3 = s2 * s;
-			float h00 = 2f * s3 - 3f * s2 + 1f;
-			float h10 = s3 - 2f * s2 + s;
-			float h01 = -2f * s3 + 3f * s2;
-			float h11 = s3 - s2;
-			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+			float h01 = s * s * (3f - 2f * s);
+			return k0.value + (k1.value - k0.value) * h01;
 		}
 	}
 }
