@@ -31,7 +31,13 @@ namespace Example
 			Scenes.Register();
 		}
 
-		public void Start(string scene = null) { EngineHost.LoadScene(scene ?? EngineHost.BuildList[0]); }
+		public void Start(string scene = null)
+		{
+			// A world started directly with no stored car plays its own car, as the menu would store it.
+			if (scene != null && scene.StartsWith("world_") && !PlayerPrefs.HasKey("GsLC"))
+				GlobalInit.GameState.LoadCar = Array.IndexOf(Scenes.Cars, scene.Substring(6)) + 1;
+			EngineHost.LoadScene(scene ?? EngineHost.BuildList[0]);
+		}
 
 		public bool Quit { get { return EngineHost.QuitRequested; } }
 
@@ -68,6 +74,13 @@ namespace Example
 					Input.acceleration = new Vector3(Number(words[1]), 0f, -1f);
 					EngineHost.Step();
 					break;
+				case "pause":
+				case "resume":
+					EngineHost.SetPause(words[0] == "pause");
+					break;
+				case "orientation":
+					Screen.orientation = (ScreenOrientation)Enum.Parse(typeof(ScreenOrientation), rest, true);
+					break;
 				case "show":
 					Show();
 					break;
@@ -92,6 +105,9 @@ namespace Example
 			EngineHost.Print("scene " + EngineHost.LoadedScene);
 			foreach (string item in ScreenReport.Lines())
 				EngineHost.Print("  " + item);
+			Gizmos.DrawAll();
+			foreach (string drawn in Gizmos.Drawn)
+				EngineHost.Print("  gizmo " + drawn);
 		}
 
 		// The centre of a target in screen pixels, bottom-left origin as the engine's input has it.
@@ -175,10 +191,12 @@ namespace Example
 				EngineHost.Print("no object '" + name + "'");
 				return;
 			}
-			EngineHost.Print(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + " layer " + go.layer + " tag " + go.tag);
+			EngineHost.Print(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position + " rotation " + go.transform.eulerAngles + " layer " + go.layer + " tag " + go.tag);
 			foreach (Component c in go.GetComponents<Component>())
 			{
-				EngineHost.Print("  " + c.GetType().Name + (c is Behaviour b && !b.enabled ? " (disabled)" : ""));
+				bool disabled = c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled;
+				Color? color = c is GUIText text ? text.color : c is GUITexture texture ? texture.color : c is UnityEngine.UI.Graphic graphic ? graphic.color : (Color?)null;
+				EngineHost.Print("  " + c.GetType().Name + (disabled ? " (disabled)" : "") + (c is Renderer renderer ? " material " + renderer.material?.name : "") + (color.HasValue ? " color " + color : ""));
 				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 					if (f.DeclaringType.Assembly != typeof(Component).Assembly && (f.FieldType.IsPrimitive || f.FieldType == typeof(string) || f.FieldType.IsEnum))
 						EngineHost.Print("    " + f.Name + " = " + Convert.ToString(f.GetValue(c), CultureInfo.InvariantCulture));

@@ -12,6 +12,9 @@ namespace Example
 		{
 			RegisterArt();
 			ServerAddresses();
+			BrGlobals.playerName = Settings.Get("player-name");
+			int.TryParse(Settings.Get("best-score"), out BrGlobals.bestScore);
+			AdSdk.AdService.ProvidersFile = Settings.Get("ad-providers");
 			EngineHost.AddScene("loader_aml", () => Loader("mainmenu", false, true));
 			EngineHost.AddScene("consent", Consent);
 			EngineHost.AddScene("banner", Banner);

@@ -13,13 +13,15 @@ namespace Example
 
 		static void Banner()
 		{
-			Object("banner").AddComponent<BannerAd>();
+			BannerAd banner = Object("banner").AddComponent<BannerAd>();
+			banner.MyAdUnit = Settings.Get("banner-ad-unit", banner.MyAdUnit);
 			Object("immersive").AddComponent<ImmersiveMode>();
 		}
 
 		static void Interstitial()
 		{
-			Object("interstitial").AddComponent<_InterstitialAd>();
+			_InterstitialAd ad = Object("interstitial").AddComponent<_InterstitialAd>();
+			ad.MyInterstitialAdUnit = Settings.Get("interstitial-ad-unit", ad.MyInterstitialAdUnit);
 		}
 
 		static void FirstSceneAds()

@@ -131,8 +131,11 @@ namespace AdSdk
 		public static bool UnderAgeOfConsent { get { return PlayerPrefs.GetInt("adsdk_underage") == 1; } }
 		public static bool LocationRequiresConsent { get { return State.eeaUser; } }
 
-		// One "id|name|url" line per ad provider; the provider list comes from the network, so none here.
-		public static string Providers { get { return string.Empty; } }
+		// The file that stands in for the network's provider list, one "id|name|url" line per ad provider;
+		// none when unset.
+		public static string ProvidersFile;
+
+		public static string Providers { get { return string.IsNullOrEmpty(ProvidersFile) ? string.Empty : System.IO.File.ReadAllText(ProvidersFile); } }
 
 		public static void SetConsent(bool personalized, bool underAge)
 		{

@@ -43,6 +43,8 @@ namespace UnityEngine
 			public string Kind, Text;
 			public Rect Rect;
 			public bool Enabled;
+			// The angle in degrees that GUI.matrix turned the control by.
+			public float Angle;
 			public Color Color;
 		}
 
@@ -80,7 +82,7 @@ namespace UnityEngine
 		// Records a control; true when the mouse was released inside it this frame.
 		internal static bool Record(string kind, string text, Rect position)
 		{
-			building.Add(new Control { Kind = kind, Text = text ?? string.Empty, Rect = position, Enabled = enabled, Color = color });
+			building.Add(new Control { Kind = kind, Text = text ?? string.Empty, Rect = position, Enabled = enabled, Color = color, Angle = (float)Math.Atan2(matrix.m10, matrix.m00) * Mathf.Rad2Deg });
 			return enabled && Input.GetMouseButtonUp(0) && position.Contains(MousePosition);
 		}
 
@@ -230,7 +232,8 @@ namespace UnityEngine
 			foreach (UI.Text t in EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UI.Text>()).Where(t => t.enabled))
 				yield return "ui text " + Quote(t.text);
 			foreach (GUI.Control c in GUI.LastFrame)
-				yield return "gui " + c.Kind.ToLowerInvariant() + " " + Quote(c.Text) + " at " + Format(c.Rect) + (c.Enabled ? string.Empty : " disabled");
+				yield return "gui " + c.Kind.ToLowerInvariant() + " " + Quote(c.Text) + " at " + Format(c.Rect) + (c.Enabled ? string.Empty : " disabled")
+					+ (Mathf.Abs(c.Angle) < 0.05f ? string.Empty : " angle " + c.Angle.ToString("F1", System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 }
