@@ -1,5 +1,5 @@
 // The ad scenes: the consent screen, the banner scene (with immersive mode), the interstitial scene, and
-// the interstitial that the first scene keeps for the levels.
+// the game's own interstitial that the first scene keeps for the levels.
 namespace Example
 {
 	public static partial class Scenes
@@ -26,7 +26,8 @@ namespace Example
 
 		static void FirstSceneAds()
 		{
-			Object("interstitial").AddComponent<_InterstitialAd>().DoNotDestroy = true;
+			AdmobScript admob = Object("AdmobScript").AddComponent<AdmobScript>();
+			admob.MyInterstitialAdUnit = Settings.Get("interstitial-ad-unit", admob.MyInterstitialAdUnit);
 		}
 	}
 }

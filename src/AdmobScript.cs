@@ -2,9 +2,20 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-public class AdmobScript : MonoBehaviour
+// The game's interstitial: held by the first scene and kept across scenes, it keeps one ad loaded.
+public class AdmobScript : MonoBehaviour, InterstitialManager.IInterstitialAdListener
 {
+	public string MyInterstitialAdUnit = "ca-app-pub-3940256099942544/1033173712";
+
 	static AdmobScript host;
+
+	void Awake ()
+	{
+		host = this;
+		DontDestroyOnLoad(gameObject);
+		InterstitialManager.Prepare(MyInterstitialAdUnit, this);
+		InterstitialManager.LoadAd();
+	}
 
 	public static void s_ShowInterstitial (float delay)
 	{
@@ -13,11 +24,9 @@ public class AdmobScript : MonoBehaviour
 
 	public static void s_ShowInterstitialOrVideo (float delay, Action callback)
 	{
+		// A level started without the first scene gets its own.
 		if (host == null)
-		{
-			host = new GameObject("AdmobScript").AddComponent<AdmobScript>();
-			DontDestroyOnLoad(host.gameObject);
-		}
+			new GameObject("AdmobScript").AddComponent<AdmobScript>();
 		host.StartCoroutine(host.ShowAfter(delay, callback));
 	}
 
@@ -25,9 +34,30 @@ public class AdmobScript : MonoBehaviour
 	IEnumerator ShowAfter (float delay, Action callback)
 	{
 		yield return new WaitForSecondsRealtime(delay);
-		_InterstitialAd ad = FindObjectOfType<_InterstitialAd>();
-		if (ad != null ? ad.IsReady : InterstitialManager.IsReady)
+		if (InterstitialManager.IsReady)
 			InterstitialManager.OpenInterstitial();
 		callback?.Invoke();
+	}
+
+	IEnumerator RetryLater ()
+	{
+		yield return new WaitForSecondsRealtime(60f);
+		InterstitialManager.LoadAd();
+	}
+
+	public void OnAdRequestFailed (InterstitialManager.AdRequestErrorCode errorCode)
+	{
+		StartCoroutine(RetryLater());
+	}
+
+	public void OnAdReadyToShow (bool isPersonalized) { }
+
+	public void OnAdShowingInterstitial () { }
+
+	public void OnAdClickedLeavingApp () { }
+
+	public void OnAdClosedReturningToApp ()
+	{
+		InterstitialManager.LoadAd();
 	}
 }

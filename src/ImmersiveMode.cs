@@ -15,7 +15,7 @@ public class ImmersiveMode : MonoBehaviour
 		var mode = Object.FindObjectsOfType<ImmersiveMode>();
 		// A duplicate destroys its own GameObject and leaves the first instance in charge.
 		if( mode.Any( o => o != this ) )
-			Destroy( this.gameObject );
+			{ this.enabled = false; Destroy( this.gameObject ); }
 		else
 		{
 			AppManager.Prepare();

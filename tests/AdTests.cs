@@ -109,36 +109,41 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheFirstScenesInterstitialOpensFromALevelAfterItsDelayInRealTime()
+		public void TheGamesInterstitialOpensInALevelsPauseAndFailureAfterItsDelayInRealTime()
 		{
 			Host host = Fresh.Start();
 			host.Start();
 			host.Wait(3.5f);
 			Assert.Equal("mainmenu", EngineHost.LoadedScene);
-			Assert.True(UnityEngine.Object.FindObjectOfType<_InterstitialAd>().IsReady);
-			Time.timeScale = 0f;
-			AdmobScript.s_ShowInterstitial(1f);
-			host.Wait(0.9f);
+			Assert.DoesNotContain(GUI.LastFrame, c => c.Kind == "Button");
+			host.Start("world_Compact");
+			host.Wait(3.2f);
+			host.Command("key Escape");
+			host.Wait(0.4f);
 			Assert.DoesNotContain("[ad] interstitial opened", host.Log);
 			host.Wait(0.2f);
 			Assert.Contains("[ad] interstitial opened", host.Log);
+			host.Wait(3.6f);
+			Assert.Equal(new[] { "[ad] interstitial loaded", "[ad] interstitial opened", "[ad] interstitial closed", "[ad] interstitial loaded" }, host.Log.Where(l => l.StartsWith("[ad] interstitial")));
+			host.Command("click Continue");
+			host.Command("press throttle 8");
+			host.Wait(2f);
+			Assert.Equal(2, host.Log.Count(l => l == "[ad] interstitial opened"));
 		}
 
 		[Fact]
-		public void ImmersiveModeIsSetOnEnableAndResumeAndASecondOneRemovesItself()
+		public void ImmersiveModeIsSetOnEnableAndResumeAndASecondOneLeavesItOn()
 		{
-			Host host = Fresh.Start();
-			host.Start();
-			host.Wait(0.1f);
-			host.Command("click Open Separate Banner Scene");
+			Host host = Fresh.Start("banner");
 			Assert.Single(host.Log, "[ad] immersive mode on");
 			ImmersiveMode first = UnityEngine.Object.FindObjectOfType<ImmersiveMode>();
 			EngineHost.SetPause(true);
 			Assert.Single(host.Log, "[ad] immersive mode on");
 			EngineHost.SetPause(false);
 			Assert.Equal(2, host.Log.Count(l => l == "[ad] immersive mode on"));
-			host.Command("click Open Separate Banner Scene");
-			Assert.Equal(2, host.Log.Count(l => l == "[scene] banner"));
+			host.Start("banner");
+			host.Wait(0.1f);
+			Assert.DoesNotContain("[ad] immersive mode off", host.Log);
 			Assert.Same(first, UnityEngine.Object.FindObjectsOfType<ImmersiveMode>().Single());
 		}
 	}
