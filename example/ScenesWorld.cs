@@ -125,6 +125,10 @@ namespace Example
 			hit.effects = new ObstacleController.Fx { warning = warning.transform };
 			foreach (float z in Barriers)
 				Scenes.Object("barrier", null, new Vector3(0f, 0f, z)).AddComponent<BoxCollider>().size = new Vector3(12f, 2f, 1f);
+			// The ground, its top below the car's box and its edge 5 m right of the driving line.
+			GameObject ground = Scenes.Object("ground", null, new Vector3(-495f, -1.5f, 0f));
+			ground.layer = LayerMask.NameToLayer("ground");
+			ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 2000f);
 
 			level.outHUD = new LevelController.OutHUD
 			{

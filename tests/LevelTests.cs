@@ -223,9 +223,9 @@ namespace Tests
 			host.Command("press throttle 2.5");
 			Assert.Equal(3, Level.lifes);
 			Assert.Contains("text \"3\"", Fresh.Screen(host));
-			Axles axles = Car.GetComponent<Axles>();
-			axles.frontAxle.leftWheel.onGroundDown = axles.rearAxle.leftWheel.onGroundDown = false;
-			host.Wait(3.2f);
+			// Steering right takes the car over the ground's edge beside the course.
+			host.Drag(host.Target("wheel") + new Vector2(0f, 150f), 150f, 150f, 0.5f);
+			host.Wait(4f);
 			Assert.True(Level.failByRamp);
 			host.Wait(2f);
 			string screen = Fresh.Screen(host);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: physics (rigidbodies, box colliders, trigger and collision messages; no response, no gravity).
+// Stand-in for the Unity engine: physics (rigidbodies, box colliders, trigger and collision messages, rays against boxes; no response, no gravity).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -60,28 +60,25 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public static class Physics
 	{
-		// A box collider placed in the world: an oriented box and the axis-aligned box around it.
+		// A box collider placed in the world: an oriented box.
 		class Box
 		{
 			public readonly BoxCollider collider;
 			public readonly Rigidbody body;
-			public readonly Vector3 center, extents;
+			public readonly Vector3 center;
 			readonly Vector3[] axes;
 			readonly float[] half;
 
@@ -95,8 +92,6 @@ namespace UnityEngine
 				center = t.TransformPoint(c.center);
 				axes = new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
 				half = new[] { Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z) };
-				for (int i = 0; i < 3; i++)
-					extents += new Vector3(Mathf.Abs(axes[i].x), Mathf.Abs(axes[i].y), Mathf.Abs(axes[i].z)) * half[i];
 			}
 
 			float Radius(Vector3 axis)
@@ -105,6 +100,26 @@ namespace UnityEngine
 				for (int i = 0; i < 3; i++)
 					r += Mathf.Abs(Vector3.Dot(axes[i], axis)) * half[i];
 				return r;
+			}
+
+			// Slab test in the box's own axes: whether the ray meets the box within distance.
+			public bool Hit(Vector3 origin, Vector3 direction, float distance)
+			{
+				float near = 0f, far = distance;
+				for (int i = 0; i < 3; i++)
+				{
+					float o = Vector3.Dot(origin - center, axes[i]), d = Vector3.Dot(direction, axes[i]);
+					if (Mathf.Abs(d) < 1e-6f)
+					{
+						if (Mathf.Abs(o) > half[i])
+							return false;
+						continue;
+					}
+					float a = (-half[i] - o) / d, b = (half[i] - o) / d;
+					near = Mathf.Max(near, Mathf.Min(a, b));
+					far = Mathf.Min(far, Mathf.Max(a, b));
+				}
+				return near <= far;
 			}
 
 			// Separating-axis test: the face normals of both boxes and the cross products of their edges.
@@ -181,6 +196,12 @@ namespace UnityEngine
 			}
 		}
 
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			return EngineHost.FindObjects(typeof(BoxCollider)).Cast<BoxCollider>()
+				.Any(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && new Box(c).Hit(origin, direction.normalized, maxDistance));
+		}
+
 		static Vector3 Velocity(Rigidbody rb) { return rb != null ? rb.velocity : Vector3.zero; }
 
 		// The message goes to the collider's object and to the object of its rigidbody.
@@ -189,14 +210,11 @@ namespace UnityEngine
 			object arg = other.collider;
 			if (!trigger)
 			{
-				Vector3 low = Vector3.Max(self.center - self.extents, other.center - other.extents);
-				Vector3 high = Vector3.Min(self.center + self.extents, other.center + other.extents);
 				Vector3 normal = (self.center - other.center).normalized;
-				var contact = new ContactPoint { point = (low + high) * 0.5f, normal = normal == Vector3.zero ? Vector3.up : normal, thisCollider = self.collider, otherCollider = other.collider };
+				var contact = new ContactPoint { normal = normal == Vector3.zero ? Vector3.up : normal, thisCollider = self.collider };
 				arg = new Collision
 				{
 					collider = other.collider,
-					rigidbody = other.body,
 					contacts = phase == "Exit" ? new ContactPoint[0] : new[] { contact },
 					relativeVelocity = Velocity(self.body) - Velocity(other.body)
 				};

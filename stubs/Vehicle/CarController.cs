@@ -1,10 +1,11 @@
-// Stand-in for the vehicle-physics library: the car controllers; each fixed step they read the input, run the drivetrain and move and turn the car.
+// Stand-in for the vehicle-physics library: the car controllers; each fixed step they read the input, run the drivetrain, move and turn the car and find the ground under its wheels.
 using UnityEngine;
 
 [RequireComponent(typeof(Drivetrain), typeof(Axles))]
 public abstract class CarController : MonoBehaviour
 {
-	const float wheelbase = 2.5f, maxSteerAngle = 35f, gripAccel = 8f;
+	const float wheelbase = 2.5f, maxSteerAngle = 35f, gripAccel = 8f, wheelReach = 1.5f;
+	static readonly int groundLayers = 1 << LayerMask.NameToLayer("ground") | 1 << LayerMask.NameToLayer("goundCarOnly");
 
 	public Drivetrain drivetrain;
 	public float throttle, brake, steering;
@@ -38,10 +39,17 @@ public abstract class CarController : MonoBehaviour
 		float yawRate = velo / wheelbase * Mathf.Tan(steering * maxSteerAngle * Mathf.Deg2Rad);
 		transform.Rotate(0f, yawRate * Mathf.Rad2Deg * dt, 0f);
 		transform.position += transform.forward * (velo * dt);
-		foreach (Wheel wheel in axles.allWheels)
+		// Wheels front left, front right, rear left, rear right: at the sides of the car's box, half the wheelbase
+		// ahead and behind, each on the ground while a ground collider lies within reach below it.
+		BoxCollider box = GetComponent<BoxCollider>();
+		float halfTrack = box != null ? box.size.x * 0.5f : 0f;
+		Wheel[] wheels = axles.allWheels;
+		for (int i = 0; i < wheels.Length; i++)
 		{
-			wheel.wheelTireVelo = velo;
-			wheel.slipVelo = Mathf.Abs(velo) * stop + Mathf.Max(0f, Mathf.Abs(velo * yawRate) - gripAccel);
+			wheels[i].wheelTireVelo = velo;
+			wheels[i].slipVelo = Mathf.Abs(velo) * stop + Mathf.Max(0f, Mathf.Abs(velo * yawRate) - gripAccel);
+			Vector3 place = transform.TransformPoint(new Vector3(i % 2 == 0 ? -halfTrack : halfTrack, 0f, i < 2 ? wheelbase * 0.5f : -wheelbase * 0.5f));
+			wheels[i].onGroundDown = Physics.Raycast(place, -Vector3.up, wheelReach, groundLayers);
 		}
 	}
 }
