@@ -1,13 +1,10 @@
 public static class AppManager
 {
-	private static bool prepared;
-
 	/// <summary>
 	/// Inits the helper plugin. Must be called before using plugin functions (like Immersive Mode)
 	/// </summary>
 	public static void Prepare()
 	{
-		prepared = true;
 	}
 
 	/// <summary>
@@ -15,8 +12,7 @@ public static class AppManager
 	/// </summary>
 	public static void SetImmersiveMode( bool state )
 	{
-		if( prepared )
-			AdSdk.AdService.SetImmersiveMode( state );
+		AdSdk.AdService.SetImmersiveMode( state );
 	}
 
 	/// <summary>
@@ -24,6 +20,5 @@ public static class AppManager
 	/// </summary>
 	public static void Free()
 	{
-		prepared = false;
 	}
 }

@@ -4,7 +4,7 @@ public static class Sys
 {
 	public static float StepAngle (float angle, float step)
 	{
-		return step == 0f ? angle : Mathf.Floor(angle / step) * step;
+		return Mathf.Floor(angle / step) * step;
 	}
 
 	// Groups thousands with a space: "1234567" gives "1 234 567".

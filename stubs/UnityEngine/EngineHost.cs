@@ -36,10 +36,7 @@ namespace UnityEngine
 
 		// Everything the engine reports (logs, opened addresses, scene loads, quit) goes here.
 		public static Action<string> Output = Console.WriteLine;
-		public static event Action EndOfFrame;
-		public static event Action<string> SceneLoaded;
 		public static bool QuitRequested { get; internal set; }
-		public static readonly List<string> OpenedUrls = new List<string>();
 
 		public static void Print(string line) { Output?.Invoke(line); }
 
@@ -63,9 +60,6 @@ namespace UnityEngine
 			FrameCount = 0;
 			LoadedScene = string.Empty;
 			QuitRequested = false;
-			OpenedUrls.Clear();
-			EndOfFrame = null;
-			SceneLoaded = null;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();
@@ -579,7 +573,6 @@ namespace UnityEngine
 			}
 			AwakenAll(sceneObjects);
 			DestroyDue();
-			SceneLoaded?.Invoke(name);
 		}
 
 		#endregion
@@ -620,7 +613,6 @@ namespace UnityEngine
 			GUI.EndFrame();
 			Camera.RenderFrame();
 			RunCoroutines(true);
-			EndOfFrame?.Invoke();
 			DestroyDue();
 			if (pendingOperation != null)
 			{

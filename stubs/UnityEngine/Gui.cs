@@ -45,7 +45,6 @@ namespace UnityEngine
 			public bool Enabled;
 			// The angle in degrees that GUI.matrix turned the control by.
 			public float Angle;
-			public Color Color;
 		}
 
 		static List<Control> building = new List<Control>();
@@ -82,7 +81,7 @@ namespace UnityEngine
 		// Records a control; true when the mouse was released inside it this frame.
 		internal static bool Record(string kind, string text, Rect position)
 		{
-			building.Add(new Control { Kind = kind, Text = text ?? string.Empty, Rect = position, Enabled = enabled, Color = color, Angle = (float)Math.Atan2(matrix.m10, matrix.m00) * Mathf.Rad2Deg });
+			building.Add(new Control { Kind = kind, Text = text ?? string.Empty, Rect = position, Enabled = enabled, Angle = (float)Math.Atan2(matrix.m10, matrix.m00) * Mathf.Rad2Deg });
 			return enabled && Input.GetMouseButtonUp(0) && position.Contains(MousePosition);
 		}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		static float timeScaleValue = 1f;
 
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
@@ -27,7 +26,6 @@ namespace UnityEngine
 
 		internal static void Advance(float frame)
 		{
-			unscaledDeltaTime = frame;
 			realtimeSinceStartup += frame;
 			deltaTime = frame * timeScaleValue;
 			time += deltaTime;
@@ -39,7 +37,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeScaleValue = 1f;
-			deltaTime = unscaledDeltaTime = time = timeSinceLevelLoad = realtimeSinceStartup = 0f;
+			deltaTime = time = timeSinceLevelLoad = realtimeSinceStartup = 0f;
 		}
 	}
 
@@ -179,7 +177,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestLoadAsync(name); }
 
-		public static void OpenURL(string url) { EngineHost.Print("[open] " + url); EngineHost.OpenedUrls.Add(url); }
+		public static void OpenURL(string url) { EngineHost.Print("[open] " + url); }
 
 		public static void Quit()
 		{
@@ -316,13 +314,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 2;
-
-		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-
-		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+		// Nothing is drawn, so the level changes nothing.
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public enum KeyCode
