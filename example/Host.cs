@@ -131,7 +131,7 @@ namespace Example
 
 		static Touch MakeTouch(Vector2 position, Vector2 delta, TouchPhase phase)
 		{
-			return new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = EngineHost.FrameTime };
+			return new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase };
 		}
 
 		// Holds the mouse (and one finger) on a point for a time, then lets go.

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public int GetInstanceID() { return instanceId; }
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
 		public override int GetHashCode() { return instanceId; }
@@ -284,6 +282,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class PropertyAttribute : Attribute { }
 
-	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 }
