@@ -125,7 +125,7 @@ public class AdConsentExample : MonoBehaviour
 					}
 				}
 			} 
-			else if (info.UserLocationRequiresConsent)
+			else if (!info.UserLocationRequiresConsent)
 			{
 				GUILayout.Label ("Your location does not require consent, and ad providers cannot be determined. You are about to give a general consent here.");
 			} 
@@ -142,7 +142,7 @@ public class AdConsentExample : MonoBehaviour
 			// A startAt of zero means no countdown yet, so it is set once, 20 s ahead.
 			if(startAt == 0)
 			{
-				startAt = Time.time + 20;
+				startAt = Time.timeSinceLevelLoad + 20;
 			}
 			float timeToStart = startAt-Time.timeSinceLevelLoad;
 			GUILayout.Label ("\n\nThe game will start in "+Mathf.RoundToInt(timeToStart)+" seconds..");

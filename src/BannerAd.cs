@@ -30,8 +30,8 @@ public class BannerAd : MonoBehaviour, BannerManager.IBannerAdListener
 		// Only the first BannerAd survives. Later ones destroy their whole GameObject, so other
 		// components on it go too.
 		var banner = Object.FindObjectsOfType<BannerAd>();
-		if( banner.Any( o => o != this ) )
-			Destroy( this.gameObject );
+		if( banner.Any( o => o != this && o.enabled ) )
+			{ this.enabled = false; Destroy( this.gameObject ); }
 		else
 		{
 			if( this.DoNotDestroy )

@@ -60,6 +60,7 @@ public class CameraController : MonoBehaviour
 	float wantedYawRotationAngle = 0f;
 	float currentHeight = 15f;
 	float wantedHeight = 10f;
+	float currentFov = 40f;
     [HideInInspector]
     public Transform myTransform;
     [HideInInspector]
@@ -133,7 +134,7 @@ public IEnumerator applyFov(float newFov)
 	for(float lerp=0;lerp<1.0f;)
 	{
 		lerp+=Time.deltaTime * fovApplySpeed;
-		GetComponent<Camera>().fieldOfView=Mathf.Lerp(oldFov,newFov,lerp);
+		GetComponent<Camera>().fieldOfView=currentFov=Mathf.Lerp(oldFov,newFov,lerp);
 	    yield return new WaitForEndOfFrame();
 	}
 }
@@ -186,8 +187,8 @@ public IEnumerator applyFov(float newFov)
                 //改变相机的朝向
                 myTransform.LookAt(new Vector3(camTarget.position.x, camTarget.position.y + height + pitchAngle, camTarget.position.z));
                 //鉴于每次生成相机都有可能生成的是默认角度，重新赋值相机角度
-                if (this.GetComponent<Camera>().fieldOfView != carSpecFov)
-                    this.GetComponent<Camera>().fieldOfView = carSpecFov;
+                if (this.GetComponent<Camera>().fieldOfView != currentFov)
+                    this.GetComponent<Camera>().fieldOfView = currentFov;
 
             }
             else if (!switchToStatic && topView)

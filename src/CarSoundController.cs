@@ -317,9 +317,10 @@ public class CarSoundController : MonoBehaviour {
 		}
 		//SKID WHEELS°
 		if(Skid.source != null && drivetrain.gear > 0){
+			Skid.source.volume = 0;
 			foreach(Wheel wh in axles.allWheels){
-				// Slip 100 gives 0.425, capped at Skid.volume.
-				Skid.source.volume = Mathf.Clamp(Mathf.Abs(wh.slipVelo) * SkidValue, 0, Skid.volume);
+				// Slip 100 gives 0.425, capped at Skid.volume; the wheel that slips most sets it.
+				Skid.source.volume = Mathf.Max(Skid.source.volume, Mathf.Clamp(Mathf.Abs(wh.slipVelo) * SkidValue, 0, Skid.volume));
 				Skid.source.pitch = Skid.pitch;
 				//clip volume for silencing
 				if(Skid.source.volume <= 0.01f){

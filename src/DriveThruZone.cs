@@ -97,7 +97,7 @@ public class DriveThruZone : MonoBehaviour {
 					decalTex.mainTexture = parkZoneDecal.texNext;
 					GetComponent<Renderer>().material.SetColor("_TintColor", nextColor);
 				}
-				if(currentID < id && decalTex.mainTexture != parkZoneDecal.texWrong){
+				if(currentID + 1 < id && decalTex.mainTexture != parkZoneDecal.texWrong){
 					decalTex.mainTexture = parkZoneDecal.texWrong;
 					GetComponent<Renderer>().material.SetColor("_TintColor", wrongColor);			
 				}

@@ -502,10 +502,8 @@ internal class FillerState {
         this.doubleA = this.DoubleValue / this.doubleA;
         this.textA = this.Name;
         this.Title = this.Name;
-        // CountM is both the loop bound and incremented inside the body. The loop runs only when
-        // CountM starts above 0, and it stops only once CountM wraps past int.MaxValue to a
-        // negative value.
-        for (int i = 0; i < this.CountM; i++) {
+        // The bound is CountM as the loop starts; the body goes on raising CountM.
+        for (int i = 0, count = this.CountM; i < count; i++) {
             this.CountM++;
             this.CountR += this.CountM;
         }

@@ -1524,9 +1524,10 @@ public static class GlobalInit
 			//skip zero size texture or corrupt data
 			if(ldtex.width+ldtex.height < 300){
 				// A width plus height under 300 (for example 2x2) means the download gave no
-				// usable image. This skips a fresh save, but an overwrite of an older slot file
-				// still goes ahead through the check below.
+				// usable image, so neither a fresh save nor an overwrite of an older slot file
+				// goes ahead.
 				saveFile = false;
+				fileOverwrite = string.Empty;
 			}
 			
 			// Encoding happens only when a new file or an overwrite is due. The encoded JPG at
@@ -1553,10 +1554,10 @@ public static class GlobalInit
 						File.WriteAllBytes(dir + "/" + fileName + ".jpg", texBytes);
 					}
 				}
-				
-				//the decoded WWW texture is not needed anymore
-				UnityEngine.Object.Destroy(ldtex);//RELEASE DATA
 			}
+			
+			//the decoded WWW texture is not needed anymore
+			UnityEngine.Object.Destroy(ldtex);//RELEASE DATA
 		}
 	}
 	

@@ -254,8 +254,9 @@ public class HudElement : MonoBehaviour
 
 		element = element.transform;
 		Vector3 _origine = element.position;
-		// The text colour is saved so it can be restored after the red flash.
-		Color _origColor = textNode.font.material.color;
+		// The text colour is saved so it can be restored after the red flash; an element without
+		// its text only shakes.
+		Color _origColor = textNode != null ? textNode.font.material.color : Color.white;
 		
 		while(duration > 0)
 		{
@@ -264,13 +265,15 @@ public class HudElement : MonoBehaviour
 			// around the start position.
 			element.position = Vector3.Lerp(_origine, _origine+Random.insideUnitSphere*0.5f, Time.deltaTime);
 			// Fades from red toward white as the remaining duration drops from 0.334 to 0.
-			textNode.font.material.color = Color.Lerp(Color.white, Color.red, duration);
+			if(textNode != null)
+				textNode.font.material.color = Color.Lerp(Color.white, Color.red, duration);
 			yield return new WaitForEndOfFrame();
 		}
 		
 		// Restores the exact start position and colour so repeated shakes do not drift.
 		element.position = _origine;
-		textNode.font.material.color = _origColor;
+		if(textNode != null)
+			textNode.font.material.color = _origColor;
 		rumble = false;
 	}
 }

@@ -13,8 +13,9 @@ public class ImmersiveMode : MonoBehaviour
 	void Awake()
 	{
 		var mode = Object.FindObjectsOfType<ImmersiveMode>();
-		// A duplicate destroys its own GameObject and leaves the first instance in charge.
-		if( mode.Any( o => o != this ) )
+		// A duplicate destroys its own GameObject and leaves the first instance in charge; one
+		// that already stood down is not counted.
+		if( mode.Any( o => o != this && o.enabled ) )
 			{ this.enabled = false; Destroy( this.gameObject ); }
 		else
 		{

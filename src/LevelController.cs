@@ -415,9 +415,9 @@ public class LevelController : MonoBehaviour {
 		{
             if(Input.GetMouseButtonDown(0) && FinishVictory.Next.GetComponent<GUIText>().HitTest(Input.mousePosition))
 			{
-				// Next acts only when LoadMissionID + 1 is still inside MissionConditions.
-				// Otherwise the click is ignored.
-				if ((LoadMissionID + 1) < GlobalInit.CarStates[LoadCarID].MissionConditions.Length)
+				// Next acts only when LoadMissionID + 1 is still inside the played difficulty's
+				// conditions, as when it was shown. Otherwise the click is ignored.
+				if (isEasy? (LoadMissionID + 1) < GlobalInit.CarStates[LoadCarID].MissionEasyConditions.Length : (LoadMissionID + 1) < GlobalInit.CarStates[LoadCarID].MissionConditions.Length)
 				{
                     Time.timeScale = 1;
                     AudioListener.volume = 0f;

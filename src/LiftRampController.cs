@@ -35,13 +35,13 @@ public class LiftRampController : MonoBehaviour {
 	}
 
 	public IEnumerator TravelToEnd(Transform transform, Vector3 position, float timeToMove) {
-		Vector3 currentPos = transform.localPosition;
+		Vector3 currentPos = transform.position;
 		float t = 0f;
 		while (t < 1f) {
 			// t counts from 0 to 1 over timeToMove seconds; a zero time makes the step infinite
 			// and finishes in one frame.
 			t += Time.deltaTime / timeToMove;
-			transform.localPosition = Vector3.Lerp(currentPos, position, t);
+			transform.position = Vector3.Lerp(currentPos, position, t);
 			yield return new WaitForEndOfFrame();
 		}
 		// Each phase starts the next as a new coroutine, which keeps the cycle running until the
@@ -58,11 +58,11 @@ public class LiftRampController : MonoBehaviour {
 	public IEnumerator TravelToStart(Transform transform, Vector3 position, float timeToMove) {
 		// Travel starts from wherever the object is now, so a phase that overshoots still ends
 		// exactly on the target.
-		Vector3 currentPos = transform.localPosition;
+		Vector3 currentPos = transform.position;
 		float t = 0f;
 		while (t < 1f) {
 			t += Time.deltaTime / timeToMove;
-			transform.localPosition = Vector3.Lerp(currentPos, position, t);
+			transform.position = Vector3.Lerp(currentPos, position, t);
 			yield return new WaitForEndOfFrame();
 		}
 		StartCoroutine(WaitAtStartPosition());

@@ -910,7 +910,6 @@ public class MainMenuController : MonoBehaviour
 		}
 		else 
 		{
-			StartCoroutine(MissionMenusOverlay(visible, false));
 			MissionMenu.active = visible;
 		}
 		

@@ -158,8 +158,8 @@ public class MenuTextButton : MonoBehaviour
         
 
         // The colour is set after the material swap above, so it is not lost on the replaced
-        // material.
-        button.material.color = fonts.CustomColor;
+        // material; a caption with no alts keeps its red placeholder colour.
+        button.material.color = caption.alts.Length > 0 ? fonts.CustomColor : Color.red;
 
         button.pixelOffset = Vector2.zero;
 
@@ -192,7 +192,7 @@ public class MenuTextButton : MonoBehaviour
                 button.text = (caption.alts[index].Russian.Length > 0) ? caption.alts[index].Russian : caption.alts[index].English;
                 break;
             default:
-                button.text = caption.alts[0].English;
+                button.text = caption.alts[index].English;
                 break;
         }
     }

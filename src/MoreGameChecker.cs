@@ -97,6 +97,7 @@ public class MoreGameChecker : MonoBehaviour
             {
                 HasGames = true;
                 Debug.Log("allreay the latest! No need to update!" );
+                wwwMD5.Dispose();
                 yield break;
             }
 
@@ -113,6 +114,7 @@ public class MoreGameChecker : MonoBehaviour
                 HasGames = true;
             }
             Debug.Log("check md5 failed: " + wwwMD5.error );
+            wwwMD5.Dispose();
             yield break;
         }
 

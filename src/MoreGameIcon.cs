@@ -20,9 +20,7 @@ public class MoreGameIcon : MonoBehaviour
 		{
         if(shouldUpdate)
         {
-            // Cleared by the first icon whose Update runs, so other icons in the scene may not
-            // recheck.
-            shouldUpdate = false;
+            // Left set, so every live icon rechecks; a hidden icon's Update no longer runs.
             check();
         }
 		}

@@ -95,9 +95,8 @@ public class ParkingZoneController : MonoBehaviour {
     }
 
     IEnumerator waitForPoints() {
-        // The loop stops when either point exists, but both are looked up below, so both must
-        // exist by then.
-        while (!GameObject.Find("point_frontal") && !GameObject.Find("point_rear")) {
+        // The loop waits until both points exist, as both are looked up below.
+        while (!GameObject.Find("point_frontal") || !GameObject.Find("point_rear")) {
             yield return new WaitForEndOfFrame();
         }
 

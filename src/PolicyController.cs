@@ -91,7 +91,7 @@ public class PolicyController : MonoBehaviour {
       // The string is rebuilt only when the window moves, so a frame with no scrolling allocates
       // nothing new.
       if(from != curFrom) {
-        curText=msgCurrent(from,Mathf.Min(from+14,len));
+        curText=msgCurrent(from,Mathf.Min(from+13,len));
         curFrom=from;
       }
       txField.text=curText;

@@ -18,7 +18,6 @@ public class RateGameIcon : MonoBehaviour
     {
         if(shouldUpdate)
         {
-            shouldUpdate = false;
             check();
         }
 

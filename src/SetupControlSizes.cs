@@ -131,8 +131,8 @@ public class SetupControlSizes : MonoBehaviour
 	{
 		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 		float szMul = GlobalInit.Setting.SizeMul;
-		// Each term is floored on its own. With szMul 1.5 and 2 steps, 168 + 9*2 = 186. There is
-		// no clamp, so enough negative steps reach zero or less.
+		// Each term is floored on its own. With szMul 1.5 and 2 steps, 168 + 9*2 = 186. The
+		// setting keeps the steps within -6 to 6, so the smallest is 112 - 36 = 76 at szMul 1.
 		int size = Mathf.FloorToInt(112 * szMul) + Mathf.FloorToInt(6 * szMul) * GlobalInit.Setting.ControlButtonSize;
 		
 		Rect placement = new Rect(-(size * 0.5f), -(size * 0.5f), size, size);

@@ -15,11 +15,12 @@ public class ShowAllCollider : MonoBehaviour {
 		if(showBoxCollider) {
 			Gizmos.color = BoxColliderColor;
 			foreach(BoxCollider bCol in allBoxCollider) {
-				// Only a centre offset in y is added to the transform position.
+				// A centre offset only in y is added to the transform position; any other is placed
+				// by the transform.
 				if(bCol.center.x == 0 && bCol.center.z == 0)
 					Gizmos.DrawCube(bCol.transform.position + Vector3.up * bCol.center.y, bCol.size);
 				else
-					Gizmos.DrawCube(bCol.center, bCol.size);
+					Gizmos.DrawCube(bCol.transform.TransformPoint(bCol.center), bCol.size);
 			}
 		}
 	}

@@ -54,13 +54,13 @@ public class TutorialZone : MonoBehaviour
 			Destroy(gameObject);
 		else if(!isEasyTutorial && isEasy)
 			Destroy(gameObject);
-		if(GlobalInit.GameState.LoadMission == missionLink && GlobalInit.GameState.LoadCar == carLink)
+		else if(GlobalInit.GameState.LoadMission == missionLink && GlobalInit.GameState.LoadCar == carLink)
 		{
-			// With no key yet, the value is set to 1 and no text object or camera search is
-			// started, so the zone can never connect its camera or begin.
+			// With no key yet, the value is set to 1 and the tutorial begins as on any start
+			// before its index.
 			if(!PlayerPrefs.HasKey("FirstStart"))
 				PlayerPrefs.SetInt("FirstStart",1);
-			else if(PlayerPrefs.GetInt("FirstStart") > tutorialIndex)
+			if(PlayerPrefs.GetInt("FirstStart") > tutorialIndex)
 				Destroy(gameObject);
 			else
 			{
@@ -134,12 +134,12 @@ public class TutorialZone : MonoBehaviour
 
 
 	/// <summary>
-	/// Only colliders on the "chassie" layer start the tutorial; the camera switches to the fixed
-	/// view at once.
+	/// Only colliders on the "chassie" layer start the tutorial, the first one while the camera
+	/// is not yet fixed; the camera switches to the fixed view at once.
 	/// </summary>
 	private void OnTriggerEnter (Collider other)
 	{
-		if(!tutorialFinished && cameraConnected && other.gameObject.layer == LayerMask.NameToLayer("chassie"))
+		if(!tutorialFinished && cameraConnected && !camControl.switchToStatic && other.gameObject.layer == LayerMask.NameToLayer("chassie"))
 		{
 			camControl.switchToStatic = true;
 			camControl.transform.position = CamPos.position;

@@ -29,7 +29,7 @@ public class UiFade : MonoBehaviour
 	{
 		isText = GetComponent<GUIText>() != null;
 		if(GetComponent<GUIText>() == null && GetComponent<GUITexture>() == null)
-			Destroy(this);
+			{ Destroy(this); return; }
 		// Clamped so the fade divisor is never zero and never longer than 10 seconds.
 		TravelDuration = Mathf.Clamp(TravelDuration,0.001f,10f);
 		useOffset = StartingOffset > 0;

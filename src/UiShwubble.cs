@@ -39,10 +39,11 @@ public class UiShwubble : MonoBehaviour
 		if(AnimateLocal)
 		{
 			// With AnimateLocal both ends are shifted by the parent's position on that axis, or by
-			// 0 with no parent.
+			// 0 with no parent; a target taken from the actual position is already in place.
 			float DistBuffer = AlongAxis == ShwubbleAxis.Vertical ? transform.parent ? transform.parent.position.y : 0 : transform.parent ? transform.parent.position.x : 0;
 			StartPosition += DistBuffer;
-			TargetPosition += DistBuffer;
+			if(!ActualPositionIsTarget)
+				TargetPosition += DistBuffer;
 		}
 		if(AlongAxis == ShwubbleAxis.Horizontal)
 			transform.position = new Vector3(StartPosition,my.position.y,my.position.z);
@@ -125,5 +126,7 @@ public class UiShwubble : MonoBehaviour
 		// requested.
 		FinalPos = toFinalPos;
 		isShwubbling = false;
+		if(DestroyOnTarget && toFinalPos)
+			Destroy(gameObject);
 	}
 }

@@ -78,8 +78,12 @@ public class UiTextBuilder : MonoBehaviour
 				break;
 			}
 		}
-		element.font = fLoad;
-		element.material = fLoad.material;
+		// Without a font asset at the path the element keeps its own font.
+		if(fLoad != null)
+		{
+			element.font = fLoad;
+			element.material = fLoad.material;
+		}
 		// Size 0 makes a bitmap font use its built-in size.
 		element.fontSize = !IsDynamicFont ? 0 : Mathf.RoundToInt(sizeToApply);
 		if(RemoveComponent)

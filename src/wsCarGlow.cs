@@ -109,6 +109,7 @@ public class wsCarGlow : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 		observer = Camera.current.transform;
+		lookingForCam=false;
 	}
 
 	void Update ()

@@ -93,7 +93,7 @@ public class wsSuperAd : MonoBehaviour
                     var _aTex = new WWW(caa + _imgUrl);
                     yield return _aTex;
 
-                    if (_aTex.isDone && _aTex.texture)
+                    if (_aTex.isDone && string.IsNullOrEmpty(_aTex.error) && _aTex.texture)
                     {
                         createAdField(_aTex.texture);
                         GlobalInit.ToAdCache(_aTex);

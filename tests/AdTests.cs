@@ -37,6 +37,7 @@ namespace Tests
 			host.Wait(0.6f);
 			Assert.Contains("[ad] consent info: location requires consent, not answered", host.Log);
 			Assert.Contains("You need to give your consent", Control("Current ad consent information").Text);
+			Control("No ad technology providers are currently known");
 			host.Command("click No, show me generic ads");
 			Assert.Contains("[ad] consent stored: non-personalized", host.Log);
 			Control("\n\nThe game will start in 20 seconds");
@@ -132,11 +133,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ImmersiveModeIsSetOnEnableAndResumeAndASecondOneLeavesItOn()
+		public void ImmersiveModeIsSetOnEnableAndResumeAndSecondCopiesLeaveItAndTheBannerOn()
 		{
 			Host host = Fresh.Start("banner");
 			Assert.Single(host.Log, "[ad] immersive mode on");
 			ImmersiveMode first = UnityEngine.Object.FindObjectOfType<ImmersiveMode>();
+			// A banner kept across scenes, as its DoNotDestroy keeps it.
+			UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<BannerAd>().gameObject);
 			EngineHost.SetPause(true);
 			Assert.Single(host.Log, "[ad] immersive mode on");
 			EngineHost.SetPause(false);
@@ -144,6 +147,8 @@ namespace Tests
 			host.Start("banner");
 			host.Wait(0.1f);
 			Assert.DoesNotContain("[ad] immersive mode off", host.Log);
+			Assert.DoesNotContain("[ad] banner hidden", host.Log);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<BannerAd>());
 			Assert.Same(first, UnityEngine.Object.FindObjectsOfType<ImmersiveMode>().Single());
 		}
 	}

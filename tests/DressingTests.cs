@@ -33,8 +33,8 @@ namespace Tests
 		public void TheTutorialHoldsTheCarPagesThroughInTheSystemLanguageAndShowsOnce()
 		{
 			string data = Fresh.NewDataFolder();
-			// As the policy screen stores it once agreed to.
-			Host host = Play(data: data, language: SystemLanguage.German, setup: () => PlayerPrefs.SetInt("FirstStart", 1));
+			// A first launch: no progress is stored yet.
+			Host host = Play(data: data, language: SystemLanguage.German);
 			var cam = Of<CameraController>("camera");
 			host.Command("press throttle 1");
 			Assert.True(cam.switchToStatic);
@@ -134,8 +134,15 @@ namespace Tests
 			Host host = Play(countdown: false);
 			Transform lift = GameObject.Find("lift_ramp").transform, seesaw = GameObject.Find("seesaw_ramp").transform;
 			float Tilt() { return Mathf.DeltaAngle(0f, seesaw.localEulerAngles.x); }
+			// A lift under a raised parent travels between its own world points.
+			var raised = new GameObject("raised_lift").AddComponent<LiftRampController>();
+			raised.transform.parent = new GameObject("raised_base").transform;
+			raised.transform.parent.position = Vector3.up * 5f;
+			raised.Height = raised.TravelStartToEndTime = 1f;
+			raised.WaitAtEndTime = 9f;
 			host.Wait(1.6f);
 			Assert.InRange(lift.position.y, 0.8f, 1.2f);
+			Assert.Equal(6f, raised.transform.position.y, 2);
 			Assert.Equal(10f, Tilt(), 1);
 			host.Wait(1.4f);
 			Assert.Equal(2f, lift.position.y, 2);
@@ -152,7 +159,7 @@ namespace Tests
 		[Fact]
 		public void TheBrakeGlowFacesTheCameraTheShadowFollowsAndTheLockZoneHoldsTheCar()
 		{
-			Host host = Play();
+			Host host = Play(setup: () => PlayerPrefs.SetInt("FirstStart", 3));
 			var glow = Of<wsCarGlow>("brake_glow");
 			Renderer flare = glow.GetComponent<Renderer>();
 			Assert.False(flare.enabled);

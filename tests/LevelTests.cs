@@ -13,6 +13,8 @@ namespace Tests
 			Host host = Fresh.World(car, mission, easy, () =>
 			{
 				GlobalInit.Setting.Sound = 1;
+				// Past the first easy mission's tutorial.
+				PlayerPrefs.SetInt("FirstStart", 3);
 				setup?.Invoke();
 			});
 			if (countdown)
@@ -187,6 +189,8 @@ namespace Tests
 			host.Command("press throttle 2");
 			Assert.Equal(2, Level.zoneID);
 			Assert.True(Level.sectorTimer.enabled);
+			DriveThruZone following = GameObject.Find("drive_zone_3").GetComponent<DriveThruZone>();
+			Assert.Same(following.parkZoneDecal.texNext, following.parkZoneDecal.element.GetComponent<Renderer>().material.mainTexture);
 			host.Wait(0.3f);
 			Assert.Matches("text \"1[0-9]sec\"", Fresh.Screen(host));
 			host.Command("press throttle 1.5");

@@ -97,6 +97,9 @@ namespace Tests
 			File.Delete(Path.Combine(server, "wsha_ab12c.jpg"));
 			Fresh.Start("mainmenu", data, 1920, 1080).Wait(0.1f);
 			Assert.Equal("1562,218,320,100", Ad());
+			// Without the image and its cache there is no ad.
+			Fresh.Start("mainmenu").Wait(0.1f);
+			Assert.Null(Ad());
 		}
 
 		[Theory]
@@ -232,7 +235,8 @@ namespace Tests
 			Image("wsha_ab12c.jpg", 320, 100);
 			Image("wsha_ab12d.jpg", 300, 120);
 			Image("wsha_zz99a.jpg", 700, 700, true);
-			foreach (string name in new[] { "wsha_ab12c.jpg", "wsha_ab12d.jpg", "wsha_zz99a.jpg" })
+			Image("wsha_ab12e.jpg", 20, 20);
+			foreach (string name in new[] { "wsha_ab12c.jpg", "wsha_ab12d.jpg", "wsha_zz99a.jpg", "wsha_ab12e.jpg" })
 				GlobalInit.ToAdCache(new WWW(Url(name)));
 			Assert.Equal(new[] { "ab12d.jpg" }, Array.ConvertAll(Directory.GetFiles(Application.persistentDataPath, "*.jpg"), Path.GetFileName));
 			Assert.Equal(2, GlobalInit.FromAdCache("wsha_ab12c.jpg").width);
