@@ -78,6 +78,11 @@ namespace Tests
 			var host = Fresh.Start("logo");
 			GUITexture fading = Find<GUITexture>("Games");
 			Transform sliding = Find<Transform>("Parking");
+			// One that slides within a moved parent ends where it was placed.
+			var local = new GameObject("local_slide").AddComponent<UiShwubble>();
+			local.AnimateLocal = true;
+			local.transform.parent = new GameObject("local_base").transform;
+			local.transform.parent.position = new Vector3(0.2f, 0f, 0f);
 			host.Wait(0.25f);
 			Assert.Equal(Color.clear, fading.color);
 			Assert.InRange(sliding.position.x, 0.15f, 0.3f);
@@ -85,6 +90,7 @@ namespace Tests
 			Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.5f), fading.color);
 			Assert.Equal(0.5f, sliding.position.x);
 			Assert.True(sliding.GetComponent<UiShwubble>().FinalPos);
+			Assert.Equal(0.2f, local.transform.position.x, 3);
 		}
 
 		[Fact]
