@@ -13,7 +13,7 @@ namespace Tests
 			Host host = Fresh.World(car, mission, easy, () =>
 			{
 				GlobalInit.Setting.Sound = 1;
-				// Past the first easy mission's tutorial.
+				// Past the tutorials of the first easy and normal missions.
 				PlayerPrefs.SetInt("FirstStart", 3);
 				setup?.Invoke();
 			});
