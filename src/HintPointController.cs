@@ -15,17 +15,17 @@ public class HintPointController : MonoBehaviour
 	{
 		mesh = gameObject.GetComponent<Renderer>();
 		levelControl = GameObject.Find("_logic").GetComponent<LevelController>();
-		int currentLevel = levelControl.zoneID;
-		mesh.enabled = currentLevel >= showOnID ? true : false;
+		int currentZoneID = levelControl.zoneID;
+		mesh.enabled = currentZoneID >= showOnID ? true : false;
 	}
 	
 	void Update () 
 	{
-		int currentLevel = levelControl.zoneID;
-		mesh.enabled = currentLevel >= showOnID ? true : false;
+		int currentZoneID = levelControl.zoneID;
+		mesh.enabled = currentZoneID >= showOnID ? true : false;
 
 		// Strictly greater, so the marker is still shown while zoneID equals destoryOnIdCleared.
-		if(currentLevel > destoryOnIdCleared)
+		if(currentZoneID > destoryOnIdCleared)
 		{
 			Destroy(this.gameObject);
 		}

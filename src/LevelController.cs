@@ -106,7 +106,7 @@ public class LevelController : MonoBehaviour {
     private bool deterSectorTime = false;
     [HideInInspector] public float startTimeOffset;
 	private float currentTime, timeTotal;
-	private bool determineRank = false;
+	private bool rankDetermined = false;
 	private int determinedRank;
 	private bool enableMistakeSound = false;
 	private string language;
@@ -200,8 +200,8 @@ public class LevelController : MonoBehaviour {
 			}
 		}
 		
-		Transform clone = GameObject.Find("_startPos").transform;
-		Instantiate(Car, clone.position, clone.rotation);
+		Transform startPos = GameObject.Find("_startPos").transform;
+		Instantiate(Car, startPos.position, startPos.rotation);
 		// Instantiate names the copy after the prefab plus "(Clone)". The lookup depends on
 		// Car.name as cleaned above.
 		Player = GameObject.Find(Car.name + "(Clone)");
@@ -411,7 +411,7 @@ public class LevelController : MonoBehaviour {
 		
 		// The victory buttons wait until deterRank has finished, so the rank is saved before any
 		// scene change.
-		if (FinishVictory.active && determineRank)
+		if (FinishVictory.active && rankDetermined)
 		{
             if(Input.GetMouseButtonDown(0) && FinishVictory.Next.GetComponent<GUIText>().HitTest(Input.mousePosition))
 			{
@@ -568,7 +568,7 @@ public class LevelController : MonoBehaviour {
 		StartCoroutine(deterRank());
 		
 		// Waits for deterRank, so the buttons never appear before the rank is known.
-		while (!determineRank)
+		while (!rankDetermined)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -641,7 +641,7 @@ public class LevelController : MonoBehaviour {
 		
 		yield return new WaitForEndOfFrame();
 		FinishVictory.rankControl.callRankAnim(determinedRank);
-		determineRank = true;
+		rankDetermined = true;
 	}
 	
 	/// <summary>
@@ -755,15 +755,15 @@ public class LevelController : MonoBehaviour {
 		
 		// The fail dialog lists out-of-lives and ramp reasons, with the ramp reason replacing the
 		// lives one. The victory dialog lists overtime, lost lives and the sector timeout.
-		string tmp = (timeoverText.Length > 0 && FinishFailed.active && !failByRamp ? timeoverText + "\n" : string.Empty) +
+		string reasonText = (timeoverText.Length > 0 && FinishFailed.active && !failByRamp ? timeoverText + "\n" : string.Empty) +
 			(ramp.Length > 0 && FinishFailed.active ? ramp + "\n" : string.Empty) +
 			(timeGold.Length > 0 && FinishVictory.active ? timeGold + "\n" : string.Empty) +
 			(lifesGold.Length > 0 && FinishVictory.active ? lifesGold + "\n" : string.Empty) + 
             (timeZone.Length > 0 && FinishVictory.active ? timeZone + "\n": string.Empty);
 		
-		if (tmp.Length > 0)
+		if (reasonText.Length > 0)
 		{
-			outHUD.Reason.setText(-1, tmp, false);
+			outHUD.Reason.setText(-1, reasonText, false);
 			outHUD.Reason.blend(true);
 		}
 		else

@@ -146,11 +146,7 @@ public class ParkingZoneController : MonoBehaviour {
                     float nX = -8; // 8 is the length of texWait amount of images (shows numeric countdown)
                     float nSlope = nX / nY;
 
-                    float yVar = timeToClear;
-
-                    float xVal = yVar * nSlope;
-
-                    finalValue = xVal;
+                    finalValue = timeToClear * nSlope;
 
                     decalTex.mainTexture = parkZoneDecal.texWait[Mathf.Clamp(Mathf.FloorToInt(finalValue), 0, parkZoneDecal.texWait.Length - 1)];
                     GetComponent<Renderer>().material.SetColor("_TintColor", waitColor);

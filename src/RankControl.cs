@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shows the finish rank as one to four stars, a perfect flash for rank 4, and a one-time car
+/// Shows the finish rank as one to three stars, a perfect flash for rank 4, and a one-time car
 /// unlock banner; all elements start hidden until callRankAnim runs.
 /// </summary>
 public class RankControl : MonoBehaviour {
@@ -248,8 +248,6 @@ public class RankControl : MonoBehaviour {
 	/// origin, so the shake stays subtle; the element is put back exactly at the end.
 	/// </summary>
 	IEnumerator Rumble(Transform element, float duration){
-	    element = element.transform;
-
 		Vector3 _origine = element.position;
 	    while (duration > 0) {
 	        element.position = Vector3.Lerp(_origine, _origine + Random.insideUnitSphere * 0.5f, Time.deltaTime);

@@ -112,7 +112,7 @@ public class TutorialZone : MonoBehaviour
 						tutorialBox[tIndex].enabled = false;
 						Destroy(aText.gameObject);
 						GameObject.Find("Car").GetComponent<MobileCarController>().hudVisibility(true);
-						// Overwritten two lines later by tutorialIndex+1, so the stored progress
+						// Overwritten below by tutorialIndex+1, so the stored progress
 						// becomes one past this zone and Start removes it next time.
 						PlayerPrefs.SetInt("FirstStart",2);
 						print("tut finish");
