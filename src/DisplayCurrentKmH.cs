@@ -39,11 +39,11 @@ private Drivetrain drivetrain;
 		Color end_Color = new Color(1.000f, 0.000f, 0.245f, 0.8f);
 		
 		
-		float RPM = drivetrain.maxRPM - drivetrain.minRPM;
+		float rpmRange = drivetrain.maxRPM - drivetrain.minRPM;
 		
 		// The divisor equals minRPM. With min 1000 and max 7000, the text stays white up to 6000
 		// rpm and is fully red at 7000.
-		float lerpValue = (drivetrain.rpm - RPM) / (drivetrain.maxRPM - RPM);
+		float lerpValue = (drivetrain.rpm - rpmRange) / (drivetrain.maxRPM - rpmRange);
 		
 		GetComponent<GUIText>().material.color = Color.Lerp(start_Color, end_Color, lerpValue);
 

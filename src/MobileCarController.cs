@@ -133,10 +133,10 @@ public class MobileCarController : CarController
                     float driftZone = 0.025f;
                     float driftZonePos = Mathf.Clamp(tiltInput, driftZone, 1f);
                     float driftZoneNeg = Mathf.Clamp(tiltInput, -1f, -driftZone);
-                    float driftZone2 = (tiltInput < -driftZone) ? driftZoneNeg : driftZonePos;
-                    float driftZone3 = (tiltInput >= -driftZone && tiltInput <= driftZone) ? 0f : driftZone2;
+                    float clampedTilt = (tiltInput < -driftZone) ? driftZoneNeg : driftZonePos;
+                    float filteredTilt = (tiltInput >= -driftZone && tiltInput <= driftZone) ? 0f : clampedTilt;
 
-                    float axisPow = (driftZone3 >= 0f) ? Mathf.Pow(driftZone3, 1.5f) : -Mathf.Pow(-driftZone3, 1.5f);    // steering curve  
+                    float axisPow = (filteredTilt >= 0f) ? Mathf.Pow(filteredTilt, 1.5f) : -Mathf.Pow(-filteredTilt, 1.5f);    // steering curve  
                     steerInput = axisPow * 3.45f; //fixesd steer value
                     
                 }  
@@ -230,16 +230,16 @@ public class MobileCarController : CarController
 
                     if (enableControls && wheelBeingHeld && touch.fingerId == wheelTouchId)
                     {
-                        float newvec2 = Vector2.Angle(Vector2.up, touch.position - wheelCenter);
+                        float touchAngle = Vector2.Angle(Vector2.up, touch.position - wheelCenter);
 
                         // Near the centre the angle swings wildly, so the rotation is skipped
                         // there but the reference angle is still updated.
                         if (Vector2.Distance(touch.position, wheelCenter) > 20)
                         {
                             if (touch.position.x > wheelCenter.x)
-                                wheelAngle -= (newvec2 - wheelTempAngle);
+                                wheelAngle -= (touchAngle - wheelTempAngle);
                             else
-                                wheelAngle += (newvec2 - wheelTempAngle);
+                                wheelAngle += (touchAngle - wheelTempAngle);
                         }
 
                         // Clamped to ±maximumAngle degrees, which by default is more than one full
@@ -249,7 +249,7 @@ public class MobileCarController : CarController
                         else if (wheelAngle < -steeringWheel.maximumAngle)
                             wheelAngle = -steeringWheel.maximumAngle;
 
-                        wheelTempAngle = newvec2;
+                        wheelTempAngle = touchAngle;
                     }
 
                     if (touch.phase == TouchPhase.Ended && touch.fingerId == wheelTouchId)
@@ -312,18 +312,18 @@ public class MobileCarController : CarController
         // return only skips that step.
         if (inputType==0 && !wheelBeingHeld && !Mathf.Approximately(0.0f, wheelAngle))
         {
-            float normalsAngle = steeringWheel.wheelFreeSpeed * Time.deltaTime;
+            float returnStep = steeringWheel.wheelFreeSpeed * Time.deltaTime;
 
-            if (Mathf.Abs(normalsAngle) > Mathf.Abs(wheelAngle))
+            if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
             {
                 wheelAngle = 0.0f;
                 return;
             }
 
             if (wheelAngle > 0.0f)
-                wheelAngle -= normalsAngle;
+                wheelAngle -= returnStep;
             else
-                wheelAngle += normalsAngle;            
+                wheelAngle += returnStep;            
         }
     }
 
@@ -333,11 +333,10 @@ public class MobileCarController : CarController
     /// </summary>
     void convertedWheelAngle()
     {       
-        float minDOP3 = (-steeringWheel.maximumAngle - steeringWheel.maximumAngle);
-        float maxDOP3 = -2;
-        float tmpResult = maxDOP3 / minDOP3;
-        float myResult = -wheelAngle * tmpResult;
-        wheelAngleConverted = myResult;
+        float angleSpan = (-steeringWheel.maximumAngle - steeringWheel.maximumAngle);
+        float steerSpan = -2;
+        float steerPerDegree = steerSpan / angleSpan;
+        wheelAngleConverted = -wheelAngle * steerPerDegree;
     }
 
     void OnGUI()

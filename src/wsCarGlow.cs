@@ -65,8 +65,8 @@ public class wsCarGlow : MonoBehaviour
 	void Awake()
 	{
 		// The suffix is a sum in the range 0..19998 and only varies the name.
-		string c = (UnityEngine.Random.Range(0,10000)+UnityEngine.Random.Range(0,10000)).ToString();
-		GameObject g = new GameObject("refPoint"+c);
+		string suffix = (UnityEngine.Random.Range(0,10000)+UnityEngine.Random.Range(0,10000)).ToString();
+		GameObject g = new GameObject("refPoint"+suffix);
 		refPoint = g.transform;
 		refPoint.transform.parent = transform;
 		refPoint.localPosition = Vector3.zero;
@@ -155,8 +155,7 @@ public class wsCarGlow : MonoBehaviour
 
 	void Align ()
 	{
-		Quaternion temp = Quaternion.Euler(observer.eulerAngles.x, observer.eulerAngles.y, observer.eulerAngles.z);
-		flare.transform.rotation = temp;
+		flare.transform.rotation = Quaternion.Euler(observer.eulerAngles.x, observer.eulerAngles.y, observer.eulerAngles.z);
 	}
 
 	void ApplyIntensity ()
@@ -207,18 +206,18 @@ public class wsCarGlow : MonoBehaviour
 	{
 		// Absolute yaw difference between the reference point and the camera-facing glow, in the
 		// range 0..180.
-		float devanceAngle = Mathf.DeltaAngle(refPoint.transform.rotation.eulerAngles.y,flare.transform.rotation.eulerAngles.y);
-		if(Mathf.Sign(devanceAngle)==-1)
+		float deviationAngle = Mathf.DeltaAngle(refPoint.transform.rotation.eulerAngles.y,flare.transform.rotation.eulerAngles.y);
+		if(Mathf.Sign(deviationAngle)==-1)
 		{
-			devanceAngle *= -1;
+			deviationAngle *= -1;
 		}
-		if(devanceAngle<AutoDisabling.deviationAnge)
+		if(deviationAngle<AutoDisabling.deviationAnge)
 		{
 			AutoDisabling.autoActiveState = false;
 			if(AutoDisabling.DisableType==AutoDisablingParam.Type.Delta)
 			{
 				// Delta fades linearly with angle; for example, 30° against a 60° limit gives 0.5.
-				Intensity.current = Mathf.Clamp01(1-(devanceAngle/AutoDisabling.deviationAnge));
+				Intensity.current = Mathf.Clamp01(1-(deviationAngle/AutoDisabling.deviationAnge));
 			}
 		}
 		else
@@ -238,7 +237,7 @@ public class wsCarGlow : MonoBehaviour
 				break;
 				
 			case AutoDisablingParam.Type.Delta:
-				Intensity.current = Mathf.Clamp01(1-(devanceAngle/AutoDisabling.deviationAnge));
+				Intensity.current = Mathf.Clamp01(1-(deviationAngle/AutoDisabling.deviationAnge));
 				break;
 			}
 		}
