@@ -102,7 +102,6 @@ public class HudElement : MonoBehaviour
 			switch(position.anchor)
 			{
 				case PositionProp.Anchor.Center:
-					rect = rect;
 					textOffset = new Vector2(attachedText.xPixelOffset, attachedText.yPixelOffset);
                     // outside is the off-screen point the element slides from or to; outsideFactor
                     // is added in the direction given by the anchor.
@@ -252,7 +251,6 @@ public class HudElement : MonoBehaviour
 	{
 		rumble = true;
 
-		element = element.transform;
 		Vector3 _origine = element.position;
 		// The text colour is saved so it can be restored after the red flash; an element without
 		// its text only shakes.
@@ -264,7 +262,7 @@ public class HudElement : MonoBehaviour
 			// Each frame moves toward a fresh random point by deltaTime, giving small jitter
 			// around the start position.
 			element.position = Vector3.Lerp(_origine, _origine+Random.insideUnitSphere*0.5f, Time.deltaTime);
-			// Fades from red toward white as the remaining duration drops from 0.334 to 0.
+			// Fades from a pale red toward white as the remaining duration drops from 0.334 to 0.
 			if(textNode != null)
 				textNode.font.material.color = Color.Lerp(Color.white, Color.red, duration);
 			yield return new WaitForEndOfFrame();

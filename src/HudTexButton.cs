@@ -45,9 +45,9 @@ public class HudTexButton : MonoBehaviour
 			{
                 // Custom sizes come from the global size mode; any unknown value falls back to the
                 // low-resolution size.
-                string tex = GlobalInit.Setting.SizeMode();
+                string sizeMode = GlobalInit.Setting.SizeMode();
 
-                switch (tex)
+                switch (sizeMode)
                 {
                     case "ld":
                         customWidth = texture.CustomLdSizeInPx.x;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Text;
 
 public class PolicyController : MonoBehaviour {
-    Color a=new Color(10f/255,10f/255,10f/255,0.5f),b=new Color(220f/255,220f/255,220f/255,0.5f);
+    Color backgroundStart=new Color(10f/255,10f/255,10f/255,0.5f),backgroundEnd=new Color(220f/255,220f/255,220f/255,0.5f);
 
   [Header("BASE")]
   public GUITexture Headline;
@@ -53,9 +53,9 @@ public class PolicyController : MonoBehaviour {
       blendContent(true);
 	}
     void Update() {
-        // Lerp clamps its t, so after one second since level load the background stays at colour
-        // b.
-        GetComponent<Camera>().backgroundColor=Color.Lerp(a,b,Time.timeSinceLevelLoad);
+        // Lerp clamps its t, so after one second since level load the background stays at
+        // backgroundEnd.
+        GetComponent<Camera>().backgroundColor=Color.Lerp(backgroundStart,backgroundEnd,Time.timeSinceLevelLoad);
 
       // While any fade coroutine is running, fading is above zero and clicks on the buttons are
       // ignored. Each fade increments it before its first yield, so all eight fades started in

@@ -20,7 +20,7 @@ public class ScoreLabelUpdater : MonoBehaviour
 			// Redraws only when the best score changes; labelScore starts at 0, so a best score of
 			// 0 is not drawn until it changes.
 			if (labelScore != BrGlobals.bestScore) {
-				GetComponent (typeof(Text)).GetComponent<Text>().text = Sys.NormalizeTextScore(BrGlobals.bestScore.ToString());
+				GetComponent<Text>().text = Sys.NormalizeTextScore(BrGlobals.bestScore.ToString());
 				labelScore = BrGlobals.bestScore;
 			}
 		}

@@ -22,10 +22,9 @@ public class TextCaret : MonoBehaviour
 				alpha = .6f;
 			}
 
-			float a = alpha;
 			Color c = m_Image.color;
 
-			c.a = a;
+			c.a = alpha;
 
 			m_Image.color = c;
 		}
