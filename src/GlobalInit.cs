@@ -332,8 +332,7 @@ public static class GlobalInit
 			String rankKey = car + (easyMode ? "_easy_" : "") + mission;
 			if(PlayerPrefs.HasKey(rankKey))
 			{
-				int savedRank = PlayerPrefs.GetInt(rankKey);
-				return savedRank;
+				return PlayerPrefs.GetInt(rankKey);
 			}
 			// Reading an unknown key also stores 0, so this getter writes to PlayerPrefs.
 			PlayerPrefs.SetInt(rankKey, 0);
@@ -462,8 +461,8 @@ public static class GlobalInit
 				int target = GlobalInit.CarStates[index].requiredStars;
 				// Each mission counts at most 3 stars, so the reachable total is 3 times the
 				// number of missions on both lists.
-				int at = getRankTotalBase(GlobalInit.CarStates[index-1].Name, true) + getRankTotalBase(GlobalInit.CarStates[index-1].Name, false);
-				return at < target;
+				int previousCarStars = getRankTotalBase(GlobalInit.CarStates[index-1].Name, true) + getRankTotalBase(GlobalInit.CarStates[index-1].Name, false);
+				return previousCarStars < target;
 			}
 			return false;
 		}
@@ -1582,10 +1581,7 @@ public static class GlobalInit
 		if (string.IsNullOrEmpty(logStatsUrl))
 			return;
 
-		int actionId = (int)actionCall;
-		string actionIdStr = actionId.ToString(CultureInfo.InvariantCulture);
-
-		string requestUrl = logStatsUrl + "?t=a&g=bp3d&a=" + actionIdStr;
+		string requestUrl = logStatsUrl + "?t=a&g=bp3d&a=" + ((int)actionCall).ToString(CultureInfo.InvariantCulture);
 
 		// The request goes out through wsBackgroundRequest, and nothing here waits for it or reads
 		// the result.

@@ -223,7 +223,7 @@ public class MainMenuController : MonoBehaviour
 				if (optionMenu.Back.clickable) 
 				{
 					// A changed quality is kept only when SysMem is 1, by reloading "loader_mm".
-					// Otherwise the old quality is restored before going back. lastQuality is read
+					// Otherwise the old quality is restored before going back. lastQuality is set
 					// only in Start, so the reload is what picks up the new value.
 					if (lastQuality != GlobalInit.Setting.Quality)
                     {
@@ -637,23 +637,22 @@ public class MainMenuController : MonoBehaviour
 							DestroyImmediate(CarMat.holdShadow);
 							DestroyImmediate(CarMat.holdWheel);
 							
-							CarMat.holdWheel	= null;
 							CarMat.holdBody 	= 
 							CarMat.holdLights 	= 
 							CarMat.holdShadow 	=
 							CarMat.holdWheel 	= null;
 						}
 
-						Material holdBody 	= 	(Material)Instantiate(CarMat.Body);
+						Material holdBody 	= 	Instantiate(CarMat.Body);
 						CarMat.holdBody 	= 	holdBody;
 
-						Material holdLights = 	(Material)Instantiate(CarMat.Lights);
+						Material holdLights = 	Instantiate(CarMat.Lights);
 						CarMat.holdLights 	= 	holdLights;
 
-						Material holdShadow = 	(Material)Instantiate(CarMat.Shadow);
+						Material holdShadow = 	Instantiate(CarMat.Shadow);
 						CarMat.holdShadow 	= 	holdShadow;
 
-						Material holdWheel  = 	(Material)Instantiate(CarMat.Wheel);
+						Material holdWheel  = 	Instantiate(CarMat.Wheel);
 						CarMat.holdWheel	= 	holdWheel;  
 						
 						holdBody.mainTexture   = entry[i].BodyTex;
@@ -1046,21 +1045,17 @@ public class MainMenuController : MonoBehaviour
 		}
 	}
 
-	void switchPage(int f) 
+	void switchPage(int direction) 
 	{
 		int oldPage 						= pageIndex;
 		int tMissions 						= (!easyMode) ? GlobalInit.CarStates[csIndex - 1].MissionConditions.Length : GlobalInit.CarStates[csIndex - 1].MissionEasyConditions.Length;
-		int tmpPage 						= 1 + Mathf.Clamp(pageIndex + f, 0, 100);
+		int tmpPage 						= 1 + Mathf.Clamp(pageIndex + direction, 0, 100);
 		
 		// Only full pages of six can be reached. With 14 missions, pages 0 and 1 (missions 1 to
 		// 12) are open, and page 2 would need 18. The clamp keeps the page from going below 0.
 		if (tmpPage * 6 <= tMissions) 
 		{
 			pageIndex = tmpPage - 1;
-		} 
-		else 
-		{
-			pageIndex = pageIndex;
 		}
 		
 		// The six buttons are called again only when the page really changed, so clicking at
