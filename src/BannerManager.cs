@@ -198,7 +198,7 @@ public static class BannerManager
 
 	/// <summary>
 	/// Android layout gravity and layout_gravity
-	/// Constants defined in java.android.view.Gravity
+	/// Constants defined in android.view.Gravity
 	/// </summary>
 	private enum Gravity
 	{

@@ -92,7 +92,7 @@ public static class InterstitialManager
 		void OnAdShowingInterstitial();
 
 		/// <summary>
-		/// The user is about to return to the app after tapping on an ad interstitial.
+		/// The user is about to leave the app after tapping on an ad interstitial.
 		/// </summary>
 		void OnAdClickedLeavingApp();
 

@@ -13,8 +13,8 @@ public class MoreGameChecker : MonoBehaviour
 {
     private static string LocalPath;
 
-    private static string appleUrl = BrGlobals.MORE_GAME_URL;
-    private static string appleMd5Url = BrGlobals.MORE_GAME_MD5_URL;
+    private static string gameListUrl = BrGlobals.MORE_GAME_URL;
+    private static string gameListMd5Url = BrGlobals.MORE_GAME_MD5_URL;
 
     static bool initialized = false;
     public static bool HasGames = false;
@@ -49,10 +49,9 @@ public class MoreGameChecker : MonoBehaviour
         return LocalPath;
     }
 
-    public static string GetLocalApple()
+    public static string GetLocalGameList()
     {
-        string localPath =  Path.Combine(GetLocalPath(), Path.GetFileName(appleUrl));
-        return localPath;
+        return Path.Combine(GetLocalPath(), Path.GetFileName(gameListUrl));
 
     }
 
@@ -64,9 +63,9 @@ public class MoreGameChecker : MonoBehaviour
 		{
         string localmd5 = string.Empty;
 
-        var localApplePath = Path.Combine(GetLocalPath(), Path.GetFileName(appleUrl));
-        bool localAppleExist = false;
-        if(!File.Exists(localApplePath))
+        var localGameListPath = Path.Combine(GetLocalPath(), Path.GetFileName(gameListUrl));
+        bool localGameListExist = false;
+        if(!File.Exists(localGameListPath))
         {
             // An empty local checksum never matches a downloaded one unless the server sends empty
             // text, so a missing cache always leads to a download.
@@ -74,8 +73,8 @@ public class MoreGameChecker : MonoBehaviour
         }
         else
         {
-            localAppleExist = true;
-            var localmd5Path = Path.Combine(GetLocalPath(), Path.GetFileName(appleMd5Url));
+            localGameListExist = true;
+            var localmd5Path = Path.Combine(GetLocalPath(), Path.GetFileName(gameListMd5Url));
             if(File.Exists(localmd5Path))
             {
                 localmd5 = File.ReadAllText(localmd5Path);
@@ -84,7 +83,7 @@ public class MoreGameChecker : MonoBehaviour
         }
 
 
-        WWW wwwMD5 = new WWW(appleMd5Url);
+        WWW wwwMD5 = new WWW(gameListMd5Url);
         yield return wwwMD5;
         byte[] remoteMd5Bytes = null;
         if(string.IsNullOrEmpty(wwwMD5.error))
@@ -109,7 +108,7 @@ public class MoreGameChecker : MonoBehaviour
         else
         {
             // With no network answer the old cached list is still shown, if there is one.
-            if(localAppleExist)
+            if(localGameListExist)
             {
                 HasGames = true;
             }
@@ -121,24 +120,24 @@ public class MoreGameChecker : MonoBehaviour
         wwwMD5.Dispose();
 
 
-        WWW wwwApple = new WWW(appleUrl);
-        yield return wwwApple;
-        if(string.IsNullOrEmpty(wwwApple.error))
+        WWW wwwGameList = new WWW(gameListUrl);
+        yield return wwwGameList;
+        if(string.IsNullOrEmpty(wwwGameList.error))
         {
             // The list is written before its checksum, so a failure between the two writes leaves
             // an old checksum that will not match and forces a redownload next run.
-            File.WriteAllBytes(localApplePath, wwwApple.bytes);
-            var localmd5Path = Path.Combine(GetLocalPath(), Path.GetFileName(appleMd5Url));
+            File.WriteAllBytes(localGameListPath, wwwGameList.bytes);
+            var localmd5Path = Path.Combine(GetLocalPath(), Path.GetFileName(gameListMd5Url));
             File.WriteAllBytes(localmd5Path, remoteMd5Bytes);
             HasGames = true;
             Debug.Log("MoreGame check done!" );
         }
 
-        wwwApple.Dispose();
+        wwwGameList.Dispose();
 
 
         // A failed list download still falls back to the older cached copy.
-        if(localAppleExist)
+        if(localGameListExist)
         {
             HasGames = true;
         }

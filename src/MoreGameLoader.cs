@@ -98,7 +98,7 @@ public class MoreGameLoader : MonoBehaviour
 
     IEnumerator StartLoad()
     {
-        string filePath = MoreGameChecker.GetLocalApple();
+        string filePath = MoreGameChecker.GetLocalGameList();
 
         var www = new WWW("file:///" + filePath);
         yield return www;

@@ -121,7 +121,7 @@ public class wsSuperAd : MonoBehaviour
         // Zero x/y scale makes the GUITexture sized purely by its pixelInset.
         _adField.transform.localScale = new Vector3(0, 0, 1);
 
-        displayTex = _adField.AddComponent<GUITexture>().GetComponent<GUITexture>();
+        displayTex = _adField.AddComponent<GUITexture>();
         displayTex.texture = tex;
 
         switch (AdMode)

@@ -31,8 +31,8 @@ namespace Tests
 			BindingFlags hidden = BindingFlags.Static | BindingFlags.NonPublic;
 			checker.GetField("initialized", hidden).SetValue(null, false);
 			checker.GetField("LocalPath", hidden).SetValue(null, null);
-			checker.GetField("appleUrl", hidden).SetValue(null, BrGlobals.MORE_GAME_URL);
-			checker.GetField("appleMd5Url", hidden).SetValue(null, BrGlobals.MORE_GAME_MD5_URL);
+			checker.GetField("gameListUrl", hidden).SetValue(null, BrGlobals.MORE_GAME_URL);
+			checker.GetField("gameListMd5Url", hidden).SetValue(null, BrGlobals.MORE_GAME_MD5_URL);
 			MoreGameChecker.HasGames = false;
 			MoreGameLoader.GameList = null;
 			MoreGameLoader.Instance = null;
